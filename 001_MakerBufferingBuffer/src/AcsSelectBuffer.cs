@@ -59,7 +59,7 @@ namespace MakerBuffering.Buffer
                     chaControl.chaFile.LoadBytes(info.bytes, true, true);
                     chaControl.ChangeNowCoordinate(false, true);
 
-                    ChaFileAccessory.PartsInfo parts = MoreAccessories.GetNowAcsParts(chaControl, slotNo);
+                    ChaFileAccessory.PartsInfo parts = MoreAccessoriesHelper.GetNowAcsParts(chaControl, slotNo);
                     // The accessory is rebuilt from the loaded data before its colour and Material
                     // Editor data are applied.
                     chaControl.ChangeAccessory(slotNo, parts.type, parts.id, parts.parentKey, true);
@@ -68,7 +68,7 @@ namespace MakerBuffering.Buffer
 
                     customBase.updateCvsAccessory = true;
 
-                    MaterialEditor.OnReload(chaControl, 1, false);
+                    MaterialEditorHelper.OnReload(chaControl, 1, false);
                 }
                 finally
                 {

@@ -56,8 +56,8 @@ namespace MakerBuffering.Buffer
                 // Material Editor data is set after this reload and applied by OnReload.
                 chaCtrl.Reload(true, false, true, true, true);
                 var edit = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
-                ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditor.GUID, edit);
-                MaterialEditor.OnReload(chaCtrl, 1, false);
+                ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditorHelper.GUID, edit);
+                MaterialEditorHelper.OnReload(chaCtrl, 1, false);
                 character.customLoadGCClear = true;
 
                 // Every face and makeup panel is flagged, since a preset can change any of them

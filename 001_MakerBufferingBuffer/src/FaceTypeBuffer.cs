@@ -63,8 +63,8 @@ namespace MakerBuffering.Buffer
                     faceType.sscSkinType.SetToggleID(info.skinId);
 
                     var edit = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
-                    ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditor.GUID, edit);
-                    MaterialEditor.OnReload(chaCtrl, 1, false);
+                    ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditorHelper.GUID, edit);
+                    MaterialEditorHelper.OnReload(chaCtrl, 1, false);
                 }
                 finally
                 {

@@ -20,7 +20,7 @@ namespace MakerBuffering.Buffer.Info
 
                 ChangeMenu();
                 // The slot menu is reopened before the slot is removed.
-                MoreAccessories.RemoveOneSlot();
+                MoreAccessoriesHelper.RemoveOneSlot();
             }
             finally
             {
@@ -35,7 +35,7 @@ namespace MakerBuffering.Buffer.Info
                 MakerBufferingPlugin.InsideUndoRedo = true;
 
                 ChangeMenu();
-                MoreAccessories.AddOneSlot();
+                MoreAccessoriesHelper.AddOneSlot();
             }
             finally
             {

@@ -20,7 +20,7 @@ namespace MakerBuffering.Buffer.Info
 
                 ChangeMenu();
                 // The slot menu is reopened before slots are removed.
-                MoreAccessories.RemoveTenSlots();
+                MoreAccessoriesHelper.RemoveTenSlots();
             }
             finally
             {
@@ -35,7 +35,7 @@ namespace MakerBuffering.Buffer.Info
                 MakerBufferingPlugin.InsideUndoRedo = true;
 
                 ChangeMenu();
-                MoreAccessories.AddTenSlots();
+                MoreAccessoriesHelper.AddTenSlots();
             }
             finally
             {

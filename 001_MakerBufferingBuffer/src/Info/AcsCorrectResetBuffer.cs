@@ -37,7 +37,7 @@ namespace MakerBuffering.Buffer.Info
 
                 // No ChangeMenu here, so the accessory window is expected to be open already.
                 var chaControl = Singleton<CustomBase>.Instance.chaCtrl;
-                var partsInfo = MoreAccessoriesAI.MoreAccessories.GetNowAcsParts(chaControl, acCorrect.slotNo);
+                var partsInfo = MoreAccessoriesAI.MoreAccessoriesHelper.GetNowAcsParts(chaControl, acCorrect.slotNo);
 
                 // The stored data is written first; the loop below then pushes it to the input
                 // fields and the model.

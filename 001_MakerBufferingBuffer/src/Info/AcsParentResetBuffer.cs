@@ -1,5 +1,4 @@
 using MakerBuffering.Buffer.Base;
-using Studio;
 using System;
 using AIChara;
 using CharaCustom;

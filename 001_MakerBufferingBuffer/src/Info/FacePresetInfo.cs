@@ -26,8 +26,8 @@ namespace MakerBuffering.Buffer.Info
             this.bytes = MessagePackSerializer.Serialize(face);
             // Lets the Material Editor write its current state into the extended data before it is
             // read on the next line.
-            MaterialEditor.OnCardBeingSaved(chaControl, 1);
-            this.extendedData = MessagePackSerializer.Serialize(ExtendedSave.GetExtendedDataById(chaFile, MaterialEditor.GUID));
+            MaterialEditorHelper.OnCardBeingSaved(chaControl, 1);
+            this.extendedData = MessagePackSerializer.Serialize(ExtendedSave.GetExtendedDataById(chaFile, MaterialEditorHelper.GUID));
         }
 
         /// <summary>

@@ -28,8 +28,8 @@ namespace MakerBuffering.Buffer.Info
             this.skinId = face.skinId;
 
             // Has the Material Editor write its current state before the extended data is read.
-            MaterialEditor.OnCardBeingSaved(chaControl, 1);
-            this.extendedData = MessagePackSerializer.Serialize(ExtendedSave.GetExtendedDataById(chaFile, MaterialEditor.GUID));
+            MaterialEditorHelper.OnCardBeingSaved(chaControl, 1);
+            this.extendedData = MessagePackSerializer.Serialize(ExtendedSave.GetExtendedDataById(chaFile, MaterialEditorHelper.GUID));
             
         }
 

@@ -49,6 +49,11 @@ namespace MakerBuffering
 		private static string previousText;
 		private static byte[] previousFusion;
 
+		/// <summary>
+		/// The index (0 to 5) of the main menu that is open, or -1 when none is.
+		/// </summary>
+		internal static int menuNo => Array.FindIndex(Singleton<CustomBase>.Instance.customCtrl.cvsA_Slot.mainMenu.items, x => x.tglItem.isOn);
+
 		public static void PatchAll()
 		{
 			BufferBase.Initialize();

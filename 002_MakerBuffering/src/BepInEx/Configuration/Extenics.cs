@@ -66,6 +66,7 @@ namespace System.Runtime.CompilerServices
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.GenericParameter, AllowMultiple = false, Inherited = false)]
     internal sealed partial class NativeIntegerAttribute : Attribute
     {
+        public readonly bool[] TransformFlags;
         public NativeIntegerAttribute() => this.TransformFlags = new bool[] { true };
         public NativeIntegerAttribute(bool[] transformFlags) => this.TransformFlags = transformFlags;
     }

@@ -24,7 +24,7 @@ namespace MakerBuffering.Buffers.Info
             bytes = MessagePackSerializer.Serialize(face);
             // Material editor state is written into the extended data first, so the data read next
             // is current.
-            MaterialEditorHelper.OnCardBeingSaved(chaCtrl, ChaFileDefine.CoordinateType.FaceMakeup);
+            MaterialEditorHelper.OnCardBeingSaved(chaCtrl, MaterialEditorHelper.GameModeMaker);
             extendedData = MessagePackSerializer.Serialize(ExtendedSave.GetExtendedDataById(chaFile, "com.deathweasel.bepinex.materialeditor"));
         }
 

@@ -39,7 +39,7 @@ namespace MakerBuffering.Buffers.Info
             skinId = face.skinId;
             // Flushes material editor state into the extended data before it is read; without this
             // the snapshot would hold older data.
-            MaterialEditorHelper.OnCardBeingSaved(chaCtrl, ChaFileDefine.CoordinateType.FaceMakeup);
+            MaterialEditorHelper.OnCardBeingSaved(chaCtrl, MaterialEditorHelper.GameModeMaker);
             extendedData = MessagePackSerializer.Serialize(ExtendedSave.GetExtendedDataById(chaFile, "com.deathweasel.bepinex.materialeditor"));
         }
 

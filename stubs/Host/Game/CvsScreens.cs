@@ -1,0 +1,301 @@
+// Stand-in for the maker's hair, clothes, accessory and other screens (CharaCustom.Cvs*), and the
+// extra panels that the body, hair and other menus show.
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using AIChara;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace CharaCustom
+{
+    public class CvsH_Hair : CvsBase
+    {
+        public CustomSelectScrollController sscHairType;
+        public CustomHairColorPreset hcPreset;
+        public Button btnCorrectAllReset;
+        public List<CustomHairBundleSet> lstHairBundleSet = new List<CustomHairBundleSet>();
+
+        private static readonly ChaListDefine.CategoryNo[] Categories = { ChaListDefine.CategoryNo.so_hair_b, ChaListDefine.CategoryNo.so_hair_f, ChaListDefine.CategoryNo.so_hair_s, ChaListDefine.CategoryNo.so_hair_o };
+
+        public override void Build()
+        {
+            sscHairType = List("HairType", Categories[0], () => hair.parts[SNo].id, id =>
+            {
+                chaCtrl.ChangeHair(SNo, id);
+                SetDrawSettingByHair();
+            });
+            hcPreset = new GameObject("Preset", transform).AddComponent<CustomHairColorPreset>();
+            btnCorrectAllReset = Button("CorrectAllReset", () => { });
+        }
+
+        /// <summary>Rebuilds the hair list for the part shown.</summary>
+        public void UpdateHairList() => sscHairType.CreateList(CreateSelectList(Categories[SNo]));
+
+        /// <summary>Rebuilds the bundle controls for the hair shown: one set per bundle.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetDrawSettingByHair()
+        {
+            foreach (var set in lstHairBundleSet)
+                Destroy(set.gameObject);
+            lstHairBundleSet.Clear();
+            foreach (var kv in hair.parts[SNo].dictBundle.OrderBy(x => x.Key))
+            {
+                var bundle = kv.Value;
+                var set = new GameObject("Bundle" + kv.Key, transform).AddComponent<CustomHairBundleSet>();
+                set.idx = kv.Key;
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    int a = axis;
+                    set.ssMove[a] = CustomSliderSet.Create("Move" + a, set.transform, v => { var r = bundle.moveRate; r[a] = v; bundle.moveRate = r; }, 0f);
+                    set.ssRot[a] = CustomSliderSet.Create("Rot" + a, set.transform, v => { var r = bundle.rotRate; r[a] = v; bundle.rotRate = r; }, 0f);
+                }
+                set.tglNoShake = new GameObject("NoShake", set.transform).AddComponent<Toggle>();
+                set.tglNoShake.onValueChanged.AddListener(v => bundle.noShake = v);
+                lstHairBundleSet.Add(set);
+            }
+            UpdateAllBundleUI(-1);
+        }
+
+        /// <summary>Shows the bundle values; -1 means every bundle.</summary>
+        public void UpdateAllBundleUI(int idx)
+        {
+            foreach (var set in lstHairBundleSet.Where(x => idx < 0 || x.idx == idx))
+            {
+                if (!hair.parts[SNo].dictBundle.TryGetValue(set.idx, out var bundle))
+                    continue;
+                for (int a = 0; a < 3; a++)
+                {
+                    set.ssMove[a].slider.Set(bundle.moveRate[a], false);
+                    set.ssRot[a].slider.Set(bundle.rotRate[a], false);
+                }
+                set.tglNoShake.m_IsOn = bundle.noShake;
+            }
+        }
+    }
+
+    public class CvsC_Clothes : CvsBase
+    {
+        public CustomSelectScrollController sscClothesType;
+        public Button btnColorAllReset;
+        public CustomClothesColorSet[] ccsColorSet = new CustomClothesColorSet[0];
+
+        private static readonly ChaListDefine.CategoryNo[] Categories =
+        {
+            ChaListDefine.CategoryNo.fo_top, ChaListDefine.CategoryNo.fo_bot, ChaListDefine.CategoryNo.fo_inner_t, ChaListDefine.CategoryNo.fo_inner_b,
+            ChaListDefine.CategoryNo.fo_gloves, ChaListDefine.CategoryNo.fo_panst, ChaListDefine.CategoryNo.fo_socks, ChaListDefine.CategoryNo.fo_shoes
+        };
+
+        public override void Build()
+        {
+            sscClothesType = List("ClothesType", Categories[0], () => nowCoordinate.clothes.parts[SNo].id, id =>
+            {
+                nowCoordinate.clothes.parts[SNo].id = id;
+                chaCtrl.ChangeCustomClothes(SNo, true, true, true, true);
+            });
+            btnColorAllReset = Button("ColorAllReset", () => { });
+        }
+
+        /// <summary>Rebuilds the clothes list for the part shown.</summary>
+        public void UpdateClothesList() => sscClothesType.CreateList(CreateSelectList(Categories[SNo]));
+    }
+
+    /// <summary>The six main menus: face, body, hair, clothes, accessory, other.</summary>
+    public class CvsMainMenu : MonoBehaviour
+    {
+        public class ItemInfo
+        {
+            public Toggle tglItem;
+        }
+
+        public ItemInfo[] items = new ItemInfo[0];
+    }
+
+    public class CvsA_Slot : CvsBase
+    {
+        public CvsMainMenu mainMenu;
+        public CustomSelectScrollController sscAcs;
+        public Toggle[] tglType = new Toggle[0];
+        public Toggle[] tglParent = new Toggle[0];
+        public Toggle tglNoShake;
+        public CustomAcsCorrectSet[] acCorrect = new CustomAcsCorrectSet[0];
+        public Button btnDefaultColor;
+        public Button[] btnGetHairColor = new Button[0];
+        public Button btnDefaultParent;
+        public CustomColorSet csHairBaseColor, csHairTopColor, csHairUnderColor, csHairSpecular;
+        public CustomSliderSet ssHairSmoothness, ssHairMetallic;
+        public ToggleGroup selectMenu;
+
+        public override void Build()
+        {
+            sscAcs = CustomSelectScrollController.Create("Accessory", transform);
+            tglNoShake = new GameObject("NoShake", transform).AddComponent<Toggle>();
+            btnDefaultColor = Button("DefaultColor", () => { });
+            btnDefaultParent = Button("DefaultParent", () => { });
+            var parent = new GameObject("ParentGroup", transform).AddComponent<ToggleGroup>();
+            tglParent = new[] { "N_Head", "N_Hand_L" }.Select(key => Toggle("Parent " + key, () => false, _ => { }, parent)).ToArray();
+            csHairBaseColor = CustomColorSet.Create("HairBaseColor", transform, _ => { });
+            csHairTopColor = CustomColorSet.Create("HairTopColor", transform, _ => { });
+            csHairUnderColor = CustomColorSet.Create("HairUnderColor", transform, _ => { });
+            csHairSpecular = CustomColorSet.Create("HairSpecular", transform, _ => { });
+            ssHairSmoothness = CustomSliderSet.Create("HairSmoothness", transform);
+            ssHairMetallic = CustomSliderSet.Create("HairMetallic", transform);
+            acCorrect = Enumerable.Range(0, 2).Select(CorrectSet).ToArray();
+            var menu = new GameObject("SelectMenu", transform);
+            selectMenu = menu.AddComponent<ToggleGroup>();
+            foreach (var name in new[] { "Type", "Correct" })
+            {
+                var toggle = new GameObject(name, menu.transform).AddComponent<Toggle>();
+                toggle.group = selectMenu;
+            }
+            selectMenu.m_Toggles[0].m_IsOn = true;
+        }
+
+        private CustomAcsCorrectSet CorrectSet(int correctNo)
+        {
+            var set = new GameObject("Correct" + correctNo, transform).AddComponent<CustomAcsCorrectSet>();
+            set.correctNo = correctNo;
+            for (int i = 0; i < 3; i++)
+            {
+                set.inpPos[i] = new GameObject("inpPos" + i, set.transform).AddComponent<InputField>();
+                set.inpRot[i] = new GameObject("inpRot" + i, set.transform).AddComponent<InputField>();
+                set.inpScl[i] = new GameObject("inpScl" + i, set.transform).AddComponent<InputField>();
+                set.btnPosReset[i] = new GameObject("btnPosReset" + i, set.transform).AddComponent<Button>();
+                set.btnRotReset[i] = new GameObject("btnRotReset" + i, set.transform).AddComponent<Button>();
+                set.btnSclReset[i] = new GameObject("btnSclReset" + i, set.transform).AddComponent<Button>();
+            }
+            for (int i = 0; i < 6; i++)
+            {
+                set.btnPos[i] = new GameObject("btnPos" + i, set.transform).AddComponent<Button>();
+                set.btnRot[i] = new GameObject("btnRot" + i, set.transform).AddComponent<Button>();
+                set.btnScl[i] = new GameObject("btnScl" + i, set.transform).AddComponent<Button>();
+            }
+            set.btnAllReset = new GameObject("btnAllReset", set.transform).AddComponent<Button>();
+            return set;
+        }
+
+        /// <summary>The index of the select menu's toggle that is on, or -1.</summary>
+        public int GetSelectTab() => selectMenu.m_Toggles.FindIndex(x => x.isOn);
+
+        /// <summary>Rebuilds the accessory list for the slot's type.</summary>
+        public void UpdateAcsList(int ID = -1) { }
+    }
+
+    public class CvsA_Copy : CvsBase
+    {
+        public static CvsA_Copy Instance => Singleton<CvsA_Copy>.Instance;
+
+        public int selSrc;
+        public int selDst;
+        public Button btnCopy01, btnCopy02, btnRevLR01, btnRevLR02, btnRevTB01, btnRevTB02;
+        public Button btnCopy;
+
+        public override void Build()
+        {
+            btnCopy = Button("Copy", CopyAccessory);
+            btnCopy01 = Button("Copy01", () => { });
+            btnCopy02 = Button("Copy02", () => { });
+            btnRevLR01 = Button("RevLR01", () => { });
+            btnRevLR02 = Button("RevLR02", () => { });
+            btnRevTB01 = Button("RevTB01", () => { });
+            btnRevTB02 = Button("RevTB02", () => { });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CopyAccessory() { }
+    }
+
+    public class CvsO_Chara : CvsBase
+    {
+        public static CvsO_Chara Instance => Singleton<CvsO_Chara>.Instance;
+
+        public InputField inpName;
+        public Button btnRandom;
+        public Dropdown ddBirthMonth;
+        public Dropdown ddBirthDay;
+
+        public override void Build()
+        {
+            inpName = new GameObject("InputName", transform).AddComponent<InputField>();
+            btnRandom = Button("Random", () => { });
+            ddBirthMonth = new GameObject("BirthMonth", transform).AddComponent<Dropdown>();
+            ddBirthDay = new GameObject("BirthDay", transform).AddComponent<Dropdown>();
+        }
+    }
+
+    public class CvsO_Type : CvsBase
+    {
+        public static CvsO_Type Instance => Singleton<CvsO_Type>.Instance;
+
+        public Toggle[] tglType = new Toggle[0];
+
+        public override void Build()
+        {
+            var group = new GameObject("TypeGroup", transform).AddComponent<ToggleGroup>();
+            tglType = Enumerable.Range(0, 3).Select(i => Toggle("Type" + i, () => parameter.personality == i, v => { if (v) parameter.personality = i; }, group)).ToArray();
+        }
+    }
+
+    public class CvsO_Status : CvsBase
+    {
+        public static CvsO_Status Instance => Singleton<CvsO_Status>.Instance;
+
+        public Toggle[] tglType01 = new Toggle[0];
+        public Toggle[] tglType02 = new Toggle[0];
+        public Toggle[] tglType03 = new Toggle[0];
+
+        public override void Build()
+        {
+            tglType01 = Status(0);
+            tglType02 = Status(1);
+            tglType03 = Status(2);
+        }
+
+        private Toggle[] Status(int no)
+        {
+            var group = new GameObject("StatusGroup" + no, transform).AddComponent<ToggleGroup>();
+            return Enumerable.Range(0, 3).Select(i => Toggle($"Status{no}_{i}", () => parameter.status[no] == i, v => { if (v) parameter.status[no] = i; }, group)).ToArray();
+        }
+    }
+
+    /// <summary>The fusion screen: its action mixes another made-up character's face in.</summary>
+    public class CvsO_Fusion : CvsBase
+    {
+        public Button btnFusion;
+        public Button btnExit;
+
+        public override void Build()
+        {
+            btnFusion = Button("Fusion", () => { });
+            btnExit = Button("Exit", () => gameObject.SetActive(false));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Start() { }
+    }
+
+    /// <summary>The other menu's panel; its fusion button opens the fusion screen.</summary>
+    public class CvsO_SubmenuEx : MonoBehaviour
+    {
+        public Button btnFusion;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Start() { }
+    }
+
+    /// <summary>The body menu's panel with the futanari toggle.</summary>
+    public class CvsB_SubmenuEx : MonoBehaviour
+    {
+        public static CvsB_SubmenuEx Instance => Singleton<CvsB_SubmenuEx>.Instance;
+
+        public Toggle tglFutanari;
+    }
+
+    /// <summary>The hair menu's panel with the shader type toggles.</summary>
+    public class CvsH_SubmenuEx : MonoBehaviour
+    {
+        public static CvsH_SubmenuEx Instance => Singleton<CvsH_SubmenuEx>.Instance;
+
+        public Toggle[] tglShaderType = new Toggle[0];
+    }
+}
