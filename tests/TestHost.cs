@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using BepInEx.Bootstrap;
 using CharaCustom;
+using HarmonyLib;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -29,9 +30,15 @@ namespace MakerBuffering.Tests
         protected CustomBase OpenMaker(byte sex = 1)
         {
             maker = MakerScene.Open(sex);
-            PlayerLoop.Step(2);
+            for (int i = 0; i < 10 && !Hooked(); i++)
+                PlayerLoop.Step();
+            Assert.True(Hooked());
             return maker;
         }
+
+        /// <summary>Whether any method carries a patch of MakerHook.</summary>
+        protected static bool Hooked()
+            => Harmony.GetAllPatchedMethods().Any(m => Harmony.GetPatchInfo(m).Owners.Contains("SolmeRix.MakerBuffering.MakerHook"));
 
         public virtual void Dispose()
         {

@@ -159,9 +159,9 @@ namespace UnityEngine
         {
             foreach (var child in transform.children.ToArray())
                 child.gameObject.DestroyHierarchy();
+            transform.Detach();
             foreach (var c in Enumerable.Reverse(components.ToArray()))
                 c.DestroyComponent();
-            transform.SetParent(null);
             destroyed = true;
             live.Remove(this);
         }
@@ -208,6 +208,12 @@ namespace UnityEngine
             value?.children.Add(this);
             if (!(gameObject is null))
                 PlayerLoop.RefreshActive(gameObject);
+        }
+
+        internal void Detach()
+        {
+            parent?.children.Remove(this);
+            parent = null;
         }
 
         public void SetAsLastSibling()
