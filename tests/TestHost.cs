@@ -81,6 +81,15 @@ namespace MakerBuffering.Tests
                 Click(SubMenus()[menu].items[item].btnItem);
         }
 
+        protected bool Futanari => maker.chaCtrl.chaFile.parameter.futanari;
+
+        /// <summary>Opens the body menu and clicks its futanari toggle.</summary>
+        protected void ToggleFutanari()
+        {
+            Open(1);
+            Click(CvsB_SubmenuEx.Instance.tglFutanari);
+        }
+
         protected static CvsSelectWindow[] SubMenus() => GameObject.Find("CharaCustom/CustomControl/CanvasMain/SubMenu").GetComponentsInChildren<CvsSelectWindow>();
     }
 }

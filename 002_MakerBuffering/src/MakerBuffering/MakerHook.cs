@@ -1188,6 +1188,8 @@ namespace MakerBuffering
 
 		private static void OnHideFusion()
 		{
+			// Cleared first, so that CanBuffering no longer sees the fusion that is closing.
+			MakerBufferingPlugin.InsideFusion = false;
 			if (MakerBufferingPlugin.CanBuffering)
 			{
 				var fusion = ChaFileBuffer.GetBytes();
@@ -1200,7 +1202,6 @@ namespace MakerBuffering
 			}
 			// This is always reset on exit, so a later fusion starts from a fresh snapshot.
 			previousFusion = null;
-			MakerBufferingPlugin.InsideFusion = false;
 		}
 	}
 }

@@ -129,7 +129,7 @@ namespace CharaCustom
         public override void Build()
         {
             sscAcs = CustomSelectScrollController.Create("Accessory", transform);
-            tglNoShake = new GameObject("NoShake", transform).AddComponent<Toggle>();
+            tglNoShake = Toggle("NoShake", () => nowCoordinate.accessory.parts[SNo].noShake, v => nowCoordinate.accessory.parts[SNo].noShake = v);
             btnDefaultColor = Button("DefaultColor", () => { });
             btnDefaultParent = Button("DefaultParent", () => { });
             var parent = new GameObject("ParentGroup", transform).AddComponent<ToggleGroup>();
@@ -266,8 +266,21 @@ namespace CharaCustom
 
         public override void Build()
         {
-            btnFusion = Button("Fusion", () => { });
+            btnFusion = Button("Fusion", Fuse);
             btnExit = Button("Exit", () => gameObject.SetActive(false));
+        }
+
+        /// <summary>Mixes a made-up character's face into the character's.</summary>
+        private void Fuse()
+        {
+            var other = new ChaFileFace { headId = 2, skinId = 21, moleId = 2, lipId = 1 };
+            face.headId = (face.headId + other.headId + 1) / 2;
+            face.moleId = (face.moleId + other.moleId + 1) / 2;
+            face.lipId = (face.lipId + other.lipId + 1) / 2;
+            for (int i = 0; i < face.shapeValueFace.Length; i++)
+                face.shapeValueFace[i] = (face.shapeValueFace[i] + 0.8f) / 2f;
+            chaCtrl.Reload(true, false, true, true);
+            CustomBase.Instance.updateCustomUI = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -160,7 +160,7 @@ namespace CharaCustom
             hairEx.tglShaderType = new[] { Toggle("ShaderType0", hairEx.transform, _ => { }, shaderGroup), Toggle("ShaderType1", hairEx.transform, _ => { }, shaderGroup) };
             hairEx.tglShaderType[0].m_IsOn = true;
             var otherEx = Panel<CvsO_SubmenuEx>(other);
-            var fusion = Screen(settings, typeof(CvsO_Fusion), "O_Fusion");
+            var fusion = Screen(settings.transform.Find("WinOther").gameObject, typeof(CvsO_Fusion));
             otherEx.btnFusion = new GameObject("Fusion", otherEx.transform).AddComponent<Button>();
             otherEx.btnFusion.onClick.AddListener(() => OpenScreen(fusion));
 
@@ -201,9 +201,10 @@ namespace CharaCustom
             return toggle;
         }
 
-        private static CvsBase Screen(GameObject settings, Type type, string name)
+        /// <summary>A screen of the settings window, named after its type without "Cvs".</summary>
+        private static CvsBase Screen(GameObject win, Type type)
         {
-            var cvs = (CvsBase)new GameObject(name, settings.transform).AddComponent(type);
+            var cvs = (CvsBase)new GameObject(type.Name.Substring(3), win.transform).AddComponent(type);
             cvs.gameObject.SetActive(false);
             var tabs = new GameObject("Tabs", cvs.transform).AddComponent<ToggleGroup>();
             if (type != typeof(CvsA_Slot))
@@ -221,7 +222,8 @@ namespace CharaCustom
             var window = go.AddComponent<CvsSelectWindow>();
             var content = new GameObject("Category", new GameObject("Content", new GameObject("Viewport", new GameObject("Scroll View", go.transform).transform).transform).transform);
             new GameObject("CategoryTop", content.transform);
-            var cvsByType = screens.Distinct().ToDictionary(t => t, t => Screen(settings, t, name + "_" + t.Name));
+            var win = new GameObject("Win" + name, settings.transform);
+            var cvsByType = screens.Distinct().ToDictionary(t => t, t => Screen(win, t));
             window.items = screens.Select((t, i) =>
             {
                 int sno = screens.Take(i).Count(x => x == t);
@@ -257,8 +259,9 @@ namespace CharaCustom
         /// <summary>Shows one screen of the settings window and hides the others.</summary>
         private static void OpenScreen(CvsBase cvs)
         {
-            foreach (Transform screen in cvs.transform.parent)
-                screen.gameObject.SetActive(screen == cvs.transform);
+            foreach (Transform win in cvs.transform.parent.parent)
+                foreach (Transform screen in win)
+                    screen.gameObject.SetActive(screen == cvs.transform);
             cvs.UpdateCustomUI();
             if (cvs is CvsH_Hair hair)
             {

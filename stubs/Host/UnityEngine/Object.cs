@@ -65,7 +65,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool activeSelf = true;
+        public bool activeSelf { get; private set; } = true;
         private bool wasActive;
 
         public GameObject(string name = "New Game Object", params Type[] components)
