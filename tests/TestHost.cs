@@ -27,9 +27,9 @@ namespace MakerBuffering.Tests
         protected CustomBase maker;
 
         /// <summary>Opens the maker and runs frames until the plug-in has hooked it.</summary>
-        protected CustomBase OpenMaker(byte sex = 1)
+        protected CustomBase OpenMaker(byte sex = 1, AIChara.ChaFileControl file = null)
         {
-            maker = MakerScene.Open(sex);
+            maker = MakerScene.Open(sex, file);
             for (int i = 0; i < 10 && !Hooked(); i++)
                 PlayerLoop.Step();
             Assert.True(Hooked());

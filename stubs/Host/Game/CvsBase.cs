@@ -95,6 +95,8 @@ namespace CharaCustom
             {
                 chaCtrl.ChangeHead(id, true);
                 UpdateSkinList();
+                face.skinId = sscSkinType.scrollerDatas[0].info.id;
+                sscSkinType.SetToggleID(face.skinId);
             });
             sscSkinType = List("SkinType", BySex(ChaListDefine.CategoryNo.mo_skin_f, ChaListDefine.CategoryNo.fo_skin_f), () => face.skinId, id => face.skinId = id);
             sscDetailType = List("DetailType", BySex(ChaListDefine.CategoryNo.mo_detail_f, ChaListDefine.CategoryNo.fo_detail_f), () => face.detailId, id => face.detailId = id);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using AIChara;
+using MessagePack;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -128,7 +129,7 @@ namespace CharaCustom
 
         public override void Build()
         {
-            sscAcs = CustomSelectScrollController.Create("Accessory", transform);
+            sscAcs = NewAcsList(ChaControl.AccessoryNone);
             tglNoShake = Toggle("NoShake", () => nowCoordinate.accessory.parts[SNo].noShake, v => nowCoordinate.accessory.parts[SNo].noShake = v);
             btnDefaultColor = Button("DefaultColor", () => { });
             btnDefaultParent = Button("DefaultParent", () => { });
@@ -174,11 +175,47 @@ namespace CharaCustom
             return set;
         }
 
+        private int listType;
+
+        /// <summary>The list of one accessory type; a pick puts the accessory into the slot shown.</summary>
+        private CustomSelectScrollController NewAcsList(int type)
+        {
+            listType = type;
+            var ssc = CustomSelectScrollController.Create("Accessory", transform);
+            ssc.CreateList(CreateSelectList((ChaListDefine.CategoryNo)type));
+            ssc.onSelect = info =>
+            {
+                chaCtrl.ChangeAccessory(SNo, info.category, info.id, DefaultParent(info.category), true);
+                AssignSlot();
+                CustomBase.Instance.ChangeAcsSlotName(SNo);
+            };
+            return ssc;
+        }
+
+        public static string DefaultParent(int type) => type == ChaControl.AccessoryNone ? "" : type % 2 == 0 ? "N_Head" : "N_Hand_L";
+
+        /// <summary>Stores the slot shown, as worn, into the file's coordinate, as the maker does after an edit.</summary>
+        public void AssignSlot()
+            => chaCtrl.chaFile.coordinate.accessory.parts[SNo] = MessagePackSerializer.Deserialize<ChaFileAccessory.PartsInfo>(MessagePackSerializer.Serialize(nowCoordinate.accessory.parts[SNo]));
+
+        /// <summary>Shows the slot; a slot of another type gets a new list in place of the old one.</summary>
+        public override void UpdateCustomUI()
+        {
+            base.UpdateCustomUI();
+            var parts = nowCoordinate.accessory.parts[SNo];
+            if (parts.type != listType)
+            {
+                Destroy(sscAcs.gameObject);
+                sscAcs = NewAcsList(parts.type);
+            }
+            sscAcs.SetToggleID(parts.id);
+        }
+
         /// <summary>The index of the select menu's toggle that is on, or -1.</summary>
         public int GetSelectTab() => selectMenu.m_Toggles.FindIndex(x => x.isOn);
 
-        /// <summary>Rebuilds the accessory list for the slot's type.</summary>
-        public void UpdateAcsList(int ID = -1) { }
+        /// <summary>Rebuilds the accessory list, all of its type's items shown.</summary>
+        public void UpdateAcsList(int ID = -1) => sscAcs.CreateList(CreateSelectList((ChaListDefine.CategoryNo)listType));
     }
 
     public class CvsA_Copy : CvsBase
