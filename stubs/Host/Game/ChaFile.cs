@@ -77,6 +77,7 @@ namespace AIChara
         public bool sameSetting = true;
         public bool autoSetting = true;
         public bool ctrlTogether;
+        public int shaderType;
         public PartsInfo[] parts = { new PartsInfo(), new PartsInfo(), new PartsInfo(), new PartsInfo() };
 
         [MessagePackObject(true)]

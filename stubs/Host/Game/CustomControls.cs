@@ -281,10 +281,18 @@ namespace CharaCustom
 
 namespace Illusion.Component.UI.ColorPicker
 {
-    /// <summary>The picker's area: a drag in it picks a colour.</summary>
-    public class Info : Illusion.Component.UI.MouseButtonCheck { }
+    /// <summary>The picker's area: a drag in it picks a colour, x the red and y the green.</summary>
+    public class Info : Illusion.Component.UI.MouseButtonCheck, UnityEngine.EventSystems.IDragHandler
+    {
+        public void OnDrag(UnityEngine.EventSystems.PointerEventData eventData)
+        {
+            var ctrl = CharaCustom.CustomBase.Instance.customColorCtrl;
+            var color = ctrl.sampleColor.image.color;
+            ctrl.Pick(new Color(Mathf.Clamp(eventData.position.x, 0f, 1f), Mathf.Clamp(eventData.position.y, 0f, 1f), color.b, color.a));
+        }
+    }
 
-    /// <summary>The picker's hue and alpha sliders.</summary>
+    /// <summary>The picker's grey and alpha sliders: the first sets red, green and blue alike.</summary>
     public class PickerRect : MonoBehaviour
     {
         public Slider slider;
@@ -292,8 +300,14 @@ namespace Illusion.Component.UI.ColorPicker
 
         internal void Show(Color color)
         {
-            slider.Set(color.r, false);
+            slider.Set((color.r + color.g + color.b) / 3f, false);
             sliderA.Set(color.a, false);
+        }
+
+        internal void Wire(CharaCustom.CustomColorCtrl ctrl)
+        {
+            slider.onValueChanged.AddListener(v => ctrl.Pick(new Color(v, v, v, ctrl.sampleColor.image.color.a)));
+            sliderA.onValueChanged.AddListener(v => { var c = ctrl.sampleColor.image.color; ctrl.Pick(new Color(c.r, c.g, c.b, v)); });
         }
     }
 
@@ -311,6 +325,12 @@ namespace Illusion.Component.UI.ColorPicker
             sliderG.Set(color.g, false);
             sliderB.Set(color.b, false);
             sliderA.Set(color.a, false);
+        }
+
+        internal void Wire(CharaCustom.CustomColorCtrl ctrl)
+        {
+            foreach (var slider in new[] { sliderR, sliderG, sliderB, sliderA })
+                slider.onValueChanged.AddListener(_ => ctrl.Pick(new Color(sliderR.value, sliderG.value, sliderB.value, sliderA.value)));
         }
     }
 }

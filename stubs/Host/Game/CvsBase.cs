@@ -70,9 +70,20 @@ namespace CharaCustom
             return button;
         }
 
-        /// <summary>Shows the character's values in the lists, sliders and toggles.</summary>
+        protected CustomColorSet ColorSet(string name, Func<Color> read, Action<Color> write)
+        {
+            var set = CustomColorSet.Create(name, transform, write);
+            colors.Add((set, read));
+            return set;
+        }
+
+        private readonly List<(CustomColorSet set, Func<Color> read)> colors = new List<(CustomColorSet, Func<Color>)>();
+
+        /// <summary>Shows the character's values in the lists, sliders, toggles and colours.</summary>
         public virtual void UpdateCustomUI()
         {
+            foreach (var (set, read) in colors)
+                set.SetColor(read());
             foreach (var (ssc, read) in lists)
                 ssc.SetToggleID(read());
             foreach (var (set, read) in sliders)
@@ -212,9 +223,11 @@ namespace CharaCustom
         public CustomSelectScrollController sscSkinType;
         public CustomSelectScrollController sscDetailType;
         public CustomSkinColorPreset hcPreset;
+        public CustomColorSet csSkinColor;
 
         public override void Build()
         {
+            csSkinColor = ColorSet("SkinColor", () => body.skinColor, c => body.skinColor = c);
             sscSkinType = List("SkinType", BySex(ChaListDefine.CategoryNo.mo_skin_b, ChaListDefine.CategoryNo.fo_skin_b), () => body.skinId, id => body.skinId = id);
             sscDetailType = List("DetailType", BySex(ChaListDefine.CategoryNo.mo_detail_b, ChaListDefine.CategoryNo.fo_detail_b), () => body.detailId, id => body.detailId = id);
             hcPreset = new GameObject("Preset", transform).AddComponent<CustomSkinColorPreset>();
@@ -252,5 +265,25 @@ namespace CharaCustom
             sscPaintType = List("Paint", ChaListDefine.CategoryNo.st_paint, () => body.paintId, id => body.paintId = id);
             sscPaintLayout = List("PaintLayout", ChaListDefine.CategoryNo.bodypaint_layout, () => body.paintLayoutId, id => body.paintLayoutId = id);
         }
+    }
+}
+
+namespace CharaCustom
+{
+    /// <summary>The face's shape sliders.</summary>
+    public class CvsF_ShapeWhole : CvsBase
+    {
+        public CustomSliderSet[] ssShape = new CustomSliderSet[0];
+
+        public override void Build()
+            => ssShape = Enumerable.Range(0, 8).Select(i => SliderSet("Shape" + i, () => face.shapeValueFace[i], v => face.shapeValueFace[i] = v)).ToArray();
+    }
+
+    /// <summary>The body's shape sliders.</summary>
+    public class CvsB_ShapeWhole : CvsBase
+    {
+        public CustomSliderSet ssHeight;
+
+        public override void Build() => ssHeight = SliderSet("Height", () => body.height, v => body.height = v);
     }
 }

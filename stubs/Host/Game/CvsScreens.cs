@@ -134,13 +134,19 @@ namespace CharaCustom
             btnDefaultColor = Button("DefaultColor", () => { });
             btnDefaultParent = Button("DefaultParent", () => { });
             var parent = new GameObject("ParentGroup", transform).AddComponent<ToggleGroup>();
-            tglParent = new[] { "N_Head", "N_Hand_L" }.Select(key => Toggle("Parent " + key, () => false, _ => { }, parent)).ToArray();
-            csHairBaseColor = CustomColorSet.Create("HairBaseColor", transform, _ => { });
-            csHairTopColor = CustomColorSet.Create("HairTopColor", transform, _ => { });
-            csHairUnderColor = CustomColorSet.Create("HairUnderColor", transform, _ => { });
-            csHairSpecular = CustomColorSet.Create("HairSpecular", transform, _ => { });
-            ssHairSmoothness = CustomSliderSet.Create("HairSmoothness", transform);
-            ssHairMetallic = CustomSliderSet.Create("HairMetallic", transform);
+            tglParent = new[] { "N_Head", "N_Hand_L" }.Select(key => Toggle("Parent " + key, () => Slot.parentKey == key, on =>
+            {
+                if (!on)
+                    return;
+                chaCtrl.ChangeAccessoryParent(SNo, key);
+                AssignSlot();
+            }, parent)).ToArray();
+            csHairBaseColor = HairColor("HairBaseColor", 0);
+            csHairTopColor = HairColor("HairTopColor", 1);
+            csHairUnderColor = HairColor("HairUnderColor", 2);
+            csHairSpecular = HairColor("HairSpecular", 3);
+            ssHairSmoothness = SliderSet("HairSmoothness", () => Slot.colorInfo[0].smoothnessPower, v => { Slot.colorInfo[0].smoothnessPower = v; AssignSlot(); });
+            ssHairMetallic = SliderSet("HairMetallic", () => Slot.colorInfo[0].metallicPower, v => { Slot.colorInfo[0].metallicPower = v; AssignSlot(); }, 0f);
             acCorrect = Enumerable.Range(0, 2).Select(CorrectSet).ToArray();
             var menu = new GameObject("SelectMenu", transform);
             selectMenu = menu.AddComponent<ToggleGroup>();
@@ -176,6 +182,16 @@ namespace CharaCustom
         }
 
         private int listType;
+
+        /// <summary>The slot shown, as worn.</summary>
+        private ChaFileAccessory.PartsInfo Slot => nowCoordinate.accessory.parts[SNo];
+
+        private CustomColorSet HairColor(string name, int index) => ColorSet(name, () => Slot.colorInfo[index].color, c =>
+        {
+            Slot.colorInfo[index].color = c;
+            chaCtrl.ChangeHairTypeAccessoryColor(SNo);
+            AssignSlot();
+        });
 
         /// <summary>The list of one accessory type; a pick puts the accessory into the slot shown.</summary>
         private CustomSelectScrollController NewAcsList(int type)
@@ -254,9 +270,36 @@ namespace CharaCustom
         public override void Build()
         {
             inpName = new GameObject("InputName", transform).AddComponent<InputField>();
-            btnRandom = Button("Random", () => { });
-            ddBirthMonth = new GameObject("BirthMonth", transform).AddComponent<Dropdown>();
-            ddBirthDay = new GameObject("BirthDay", transform).AddComponent<Dropdown>();
+            inpName.onEndEdit.AddListener(text => parameter.fullname = text);
+            btnRandom = Button("Random", () =>
+            {
+                inpName.text = Names[(System.Array.IndexOf(Names, parameter.fullname) + 1) % Names.Length];
+                parameter.fullname = inpName.text;
+            });
+            ddBirthMonth = Dropdown("BirthMonth", 12, () => parameter.birthMonth, v => parameter.birthMonth = v);
+            ddBirthDay = Dropdown("BirthDay", 31, () => parameter.birthDay, v => parameter.birthDay = v);
+        }
+
+        private static readonly string[] Names = { "Aoi", "Hana", "Mio", "Rin", "Sora", "Yui" };
+
+        /// <summary>A dropdown of the numbers 1 to count.</summary>
+        private Dropdown Dropdown(string name, int count, System.Func<int> read, System.Action<int> write)
+        {
+            var dropdown = new GameObject(name, transform).AddComponent<Dropdown>();
+            dropdown.options = Enumerable.Range(1, count).Select(i => new Dropdown.OptionData(i.ToString())).ToList();
+            dropdown.onValueChanged.AddListener(v => write(v + 1));
+            dropdowns.Add((dropdown, read));
+            return dropdown;
+        }
+
+        private readonly List<(Dropdown dropdown, System.Func<int> read)> dropdowns = new List<(Dropdown, System.Func<int>)>();
+
+        public override void UpdateCustomUI()
+        {
+            base.UpdateCustomUI();
+            inpName.m_Text = parameter.fullname;
+            foreach (var (dropdown, read) in dropdowns)
+                dropdown.m_Value = read() - 1;
         }
     }
 

@@ -132,8 +132,8 @@ namespace CharaCustom
             var settings = new GameObject("SettingWindow", new GameObject("CanvasSub", ctrl.transform).transform);
 
             var face = Window(subMenu, settings, "Face", typeof(CvsF_FaceType), typeof(CvsF_Mole), typeof(CvsF_Beard), typeof(CvsF_EyeLR), typeof(CvsF_EyeHL),
-                typeof(CvsF_Eyebrow), typeof(CvsF_Eyelashes), typeof(CvsF_MakeupEyeshadow), typeof(CvsF_MakeupCheek), typeof(CvsF_MakeupLip), typeof(CvsF_MakeupPaint));
-            var body = Window(subMenu, settings, "Body", typeof(CvsB_Skin), typeof(CvsB_Sunburn), typeof(CvsB_Nip), typeof(CvsB_Underhair), typeof(CvsB_Paint));
+                typeof(CvsF_Eyebrow), typeof(CvsF_Eyelashes), typeof(CvsF_MakeupEyeshadow), typeof(CvsF_MakeupCheek), typeof(CvsF_MakeupLip), typeof(CvsF_MakeupPaint), typeof(CvsF_ShapeWhole));
+            var body = Window(subMenu, settings, "Body", typeof(CvsB_Skin), typeof(CvsB_Sunburn), typeof(CvsB_Nip), typeof(CvsB_Underhair), typeof(CvsB_Paint), typeof(CvsB_ShapeWhole));
             var hair = Window(subMenu, settings, "Hair", Enumerable.Repeat(typeof(CvsH_Hair), 4).ToArray());
             var clothes = Window(subMenu, settings, "Clothes", Enumerable.Repeat(typeof(CvsC_Clothes), 8).ToArray());
             var accessory = Window(subMenu, settings, "Accessory", Enumerable.Repeat(typeof(CvsA_Slot), 20).Append(typeof(CvsA_Copy)).ToArray());
@@ -157,7 +157,7 @@ namespace CharaCustom
             bodyEx.tglFutanari = Toggle("Futanari", bodyEx.transform, v => chara.chaFile.parameter.futanari = v);
             var hairEx = Panel<CvsH_SubmenuEx>(hair);
             var shaderGroup = new GameObject("ShaderGroup", hairEx.transform).AddComponent<ToggleGroup>();
-            hairEx.tglShaderType = new[] { Toggle("ShaderType0", hairEx.transform, _ => { }, shaderGroup), Toggle("ShaderType1", hairEx.transform, _ => { }, shaderGroup) };
+            hairEx.tglShaderType = Enumerable.Range(0, 2).Select(i => Toggle("ShaderType" + i, hairEx.transform, on => { if (on) chara.chaFile.custom.hair.shaderType = i; }, shaderGroup)).ToArray();
             hairEx.tglShaderType[0].m_IsOn = true;
             var otherEx = Panel<CvsO_SubmenuEx>(other);
             var fusion = Screen(settings.transform.Find("WinOther").gameObject, typeof(CvsO_Fusion));
@@ -291,6 +291,8 @@ namespace CharaCustom
             input.sliderG = Slider("SliderG", input.transform);
             input.sliderB = Slider("SliderB", input.transform);
             input.sliderA = Slider("SliderA", input.transform);
+            rect.Wire(window);
+            input.Wire(window);
             return window;
         }
     }
