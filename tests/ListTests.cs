@@ -60,14 +60,18 @@ namespace MakerBuffering.Tests
         }
 
         [Fact]
-        public void J12_A_face_type_pick_is_undone_with_its_skin()
+        public void J12_A_face_type_pick_is_undone_with_its_skin_and_material_data()
         {
             var face = OpenMaker().chaCtrl.chaFile.custom.face;
+            var material = KK_Plugins.MaterialEditor.MaterialEditorPlugin.GetCharaController(maker.chaCtrl);
+            material.SetMaterialFloatProperty("Face", "_Gloss", 0.3f);
             Pick(SscInfo.cvsF_FaceType.sscSkinType, 2);
             Pick(SscInfo.cvsF_FaceType.sscFaceType, 1);
             Assert.Equal((1, 10), (face.headId, face.skinId));
+            material.SetMaterialFloatProperty("Face", "_Gloss", 0.9f);
             Undo();
             Assert.Equal((0, 2), (face.headId, face.skinId));
+            Assert.Equal(0.3f, material.GetMaterialFloatProperty("Face", "_Gloss"));
             Redo();
             Assert.Equal((1, 10), (face.headId, face.skinId));
         }

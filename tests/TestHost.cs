@@ -21,6 +21,8 @@ namespace MakerBuffering.Tests
         static MakerTest()
         {
             Chainloader.LoadPlugin(typeof(MakerBufferingPlugin));
+            // The plug-in's helpers look up the other plug-ins once, as after BepInEx has loaded them all.
+            Chainloader.LoadPlugin(typeof(KK_Plugins.MaterialEditor.MaterialEditorPlugin));
             PlayerLoop.Step();
         }
 

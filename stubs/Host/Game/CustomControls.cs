@@ -75,10 +75,11 @@ namespace CharaCustom
     /// <summary>The colour sets of one clothes part.</summary>
     public class CustomClothesColorSet : MonoBehaviour
     {
-        public int parts;
         public int idx;
+        public CustomColorSet colorSet;
+        public Func<Color> read;
 
-        public void UpdateCustomUI() { }
+        public void UpdateCustomUI() => colorSet.SetColor(read());
     }
 
     /// <summary>The colour window: the picker's sliders and area, the sample, and the set being edited.</summary>

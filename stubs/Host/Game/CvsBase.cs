@@ -63,6 +63,15 @@ namespace CharaCustom
 
         private readonly List<(Toggle toggle, Func<bool> read)> toggles = new List<(Toggle, Func<bool>)>();
 
+        /// <summary>A push list of three made-up presets of four values each.</summary>
+        protected CustomPushScrollController PushList(string name, Action<float[]> apply)
+        {
+            var psc = new GameObject(name, transform).AddComponent<CustomPushScrollController>();
+            psc.CreateList(Enumerable.Range(0, 3).Select(i => new CustomPushInfo { id = i, name = name + " " + i, values = new[] { 0.2f + i * 0.2f, 0.3f + i * 0.1f, 0.4f, 0.6f - i * 0.2f } }).ToList());
+            psc.onPush = info => apply(info.values);
+            return psc;
+        }
+
         protected Button Button(string name, Action onClick)
         {
             var button = new GameObject(name, transform).AddComponent<Button>();
@@ -78,6 +87,13 @@ namespace CharaCustom
         }
 
         private readonly List<(CustomColorSet set, Func<Color> read)> colors = new List<(CustomColorSet, Func<Color>)>();
+
+        /// <summary>Sets a layout's width, height, X and Y sliders.</summary>
+        protected static void SetLayout(float[] values, params CustomSliderSet[] sets)
+        {
+            for (int i = 0; i < sets.Length; i++)
+                sets[i].SetSliderValue(values[i]);
+        }
 
         /// <summary>Shows the character's values in the lists, sliders, toggles and colours.</summary>
         public virtual void UpdateCustomUI()
@@ -111,7 +127,15 @@ namespace CharaCustom
             });
             sscSkinType = List("SkinType", BySex(ChaListDefine.CategoryNo.mo_skin_f, ChaListDefine.CategoryNo.fo_skin_f), () => face.skinId, id => face.skinId = id);
             sscDetailType = List("DetailType", BySex(ChaListDefine.CategoryNo.mo_detail_f, ChaListDefine.CategoryNo.fo_detail_f), () => face.detailId, id => face.detailId = id);
-            pscFacePreset = new GameObject("FacePreset", transform).AddComponent<CustomPushScrollController>();
+            pscFacePreset = PushList("FacePreset", values =>
+            {
+                var preset = new ChaFileFace { headId = face.headId, skinId = face.skinId, detailId = face.detailId, eyebrowId = 1, lipId = 2 };
+                for (int i = 0; i < preset.shapeValueFace.Length; i++)
+                    preset.shapeValueFace[i] = values[i % values.Length];
+                chaCtrl.chaFile.custom.face = preset;
+                chaCtrl.Reload(true, false, true, true);
+                CustomBase.Instance.updateCustomUI = true;
+            });
             UpdateSkinList();
         }
 
@@ -132,7 +156,7 @@ namespace CharaCustom
         public override void Build()
         {
             sscMole = List("Mole", ChaListDefine.CategoryNo.st_mole, () => face.moleId, id => face.moleId = id);
-            pscMoleLayout = new GameObject("MoleLayout", transform).AddComponent<CustomPushScrollController>();
+            pscMoleLayout = PushList("MoleLayout", v => SetLayout(v, ssMoleW, ssMoleH, ssMoleX, ssMoleY));
             ssMoleW = SliderSet("MoleW", () => face.moleLayout.x, v => face.moleLayout.x = v);
             ssMoleH = SliderSet("MoleH", () => face.moleLayout.y, v => face.moleLayout.y = v);
             ssMoleX = SliderSet("MoleX", () => face.moleLayout.z, v => face.moleLayout.z = v);
@@ -210,7 +234,7 @@ namespace CharaCustom
         public override void Build()
         {
             sscPaintType = List("Paint", ChaListDefine.CategoryNo.st_paint, () => face.paintId, id => face.paintId = id);
-            pscPaintLayout = new GameObject("PaintLayout", transform).AddComponent<CustomPushScrollController>();
+            pscPaintLayout = PushList("PaintLayout", v => SetLayout(v, ssPaintW, ssPaintH, ssPaintX, ssPaintY));
             ssPaintW = SliderSet("PaintW", () => face.paintLayout.x, v => face.paintLayout.x = v);
             ssPaintH = SliderSet("PaintH", () => face.paintLayout.y, v => face.paintLayout.y = v);
             ssPaintX = SliderSet("PaintX", () => face.paintLayout.z, v => face.paintLayout.z = v);
@@ -231,6 +255,17 @@ namespace CharaCustom
             sscSkinType = List("SkinType", BySex(ChaListDefine.CategoryNo.mo_skin_b, ChaListDefine.CategoryNo.fo_skin_b), () => body.skinId, id => body.skinId = id);
             sscDetailType = List("DetailType", BySex(ChaListDefine.CategoryNo.mo_detail_b, ChaListDefine.CategoryNo.fo_detail_b), () => body.detailId, id => body.detailId = id);
             hcPreset = new GameObject("Preset", transform).AddComponent<CustomSkinColorPreset>();
+            hcPreset.onClick = color =>
+            {
+                body.skinColor = color;
+                csSkinColor.SetColor(color);
+            };
+            hcPreset.items = new[] { new Color(1f, 0.9f, 0.8f), new Color(0.9f, 0.7f, 0.6f), new Color(0.6f, 0.4f, 0.3f) }.Select((color, i) =>
+            {
+                var item = new CustomSkinColorPreset.PresetItem { button = Button("Preset" + i, () => { }), color = color };
+                item.button.onClick.AddListener(() => hcPreset.onClick(item.color));
+                return item;
+            }).ToArray();
         }
     }
 

@@ -27,7 +27,33 @@ namespace CharaCustom
                 SetDrawSettingByHair();
             });
             hcPreset = new GameObject("Preset", transform).AddComponent<CustomHairColorPreset>();
-            btnCorrectAllReset = Button("CorrectAllReset", () => { });
+            hcPreset.onClick = info =>
+            {
+                var parts = hair.parts[SNo];
+                parts.baseColor = info.baseColor;
+                parts.topColor = info.topColor;
+                parts.underColor = info.underColor;
+                parts.specular = info.specular;
+                parts.metallic = info.metallic;
+                parts.smoothness = info.smoothness;
+            };
+            hcPreset.items = Enumerable.Range(0, 3).Select(i =>
+            {
+                float v = 0.2f + i * 0.3f;
+                var item = new CustomHairColorPreset.PresetItem
+                {
+                    button = Button("Preset" + i, () => { }),
+                    info = new CustomHairColorPreset.HairColorInfo { baseColor = new Color(v, v / 2f, 0f), topColor = new Color(v, v, 0f), underColor = new Color(v / 2f, 0f, 0f), specular = Color.white, metallic = v, smoothness = 1f - v }
+                };
+                item.button.onClick.AddListener(() => hcPreset.onClick(item.info));
+                return item;
+            }).ToArray();
+            btnCorrectAllReset = Button("CorrectAllReset", () =>
+            {
+                foreach (var bundle in hair.parts[SNo].dictBundle.Values)
+                    bundle.moveRate = bundle.rotRate = Vector3.zero;
+                UpdateAllBundleUI(-1);
+            });
         }
 
         /// <summary>Rebuilds the hair list for the part shown.</summary>
@@ -94,7 +120,27 @@ namespace CharaCustom
                 nowCoordinate.clothes.parts[SNo].id = id;
                 chaCtrl.ChangeCustomClothes(SNo, true, true, true, true);
             });
-            btnColorAllReset = Button("ColorAllReset", () => { });
+            ccsColorSet = Enumerable.Range(0, 3).Select(i =>
+            {
+                var set = new GameObject("ColorSet" + i, transform).AddComponent<CustomClothesColorSet>();
+                set.idx = i;
+                set.colorSet = ColorSet("Color" + i, () => nowCoordinate.clothes.parts[SNo].colorInfo[i].baseColor, c =>
+                {
+                    nowCoordinate.clothes.parts[SNo].colorInfo[i].baseColor = c;
+                    chaCtrl.ChangeCustomClothes(SNo, true, false, false, false);
+                });
+                set.read = () => nowCoordinate.clothes.parts[SNo].colorInfo[i].baseColor;
+                return set;
+            }).ToArray();
+            btnColorAllReset = Button("ColorAllReset", () =>
+            {
+                var parts = nowCoordinate.clothes.parts[SNo];
+                for (int i = 0; i < parts.colorInfo.Length; i++)
+                    parts.colorInfo[i] = new ChaFileClothes.PartsInfo.ColorInfo();
+                chaCtrl.ChangeCustomClothes(SNo, true, true, true, true);
+                foreach (var set in ccsColorSet)
+                    set.UpdateCustomUI();
+            });
         }
 
         /// <summary>Rebuilds the clothes list for the part shown.</summary>

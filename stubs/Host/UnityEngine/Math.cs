@@ -112,6 +112,7 @@ namespace UnityEngine
         public static bool operator !=(Vector4 p, Vector4 q) => !(p == q);
         public override bool Equals(object other) => other is Vector4 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z) && w.Equals(v.w);
         public override int GetHashCode() => (x, y, z, w).GetHashCode();
+        public override string ToString() => $"({x:F3}, {y:F3}, {z:F3}, {w:F3})";
     }
 
     public static class Mathf
