@@ -177,7 +177,7 @@ namespace MakerBuffering.Tests
             Open(1, 2);
             Undo();
             Assert.True(mainMenu.items[0].tglItem.isOn);
-            Assert.True(eyes.gameObject.activeSelf);
+            Assert.Equal(1f, eyes.GetComponent<CanvasGroup>().alpha);
             Assert.True(eyes.tglTab[1].isOn);
             Assert.True(maker.chaCtrl.chaFile.status.eyesSameSetting);
 
@@ -191,7 +191,7 @@ namespace MakerBuffering.Tests
             Open(0, 0);
             Undo();
             Assert.True(mainMenu.items[4].tglItem.isOn);
-            Assert.True(slot.gameObject.activeSelf);
+            Assert.Equal(1f, slot.GetComponent<CanvasGroup>().alpha);
             Assert.Equal(2, slot.SNo);
             Assert.True(selectMenu.GetChild(1).GetComponent<UnityEngine.UI.Toggle>().isOn);
             Assert.False(maker.chaCtrl.nowCoordinate.accessory.parts[2].noShake);

@@ -23,6 +23,7 @@ namespace MakerBuffering.Tests
             Chainloader.LoadPlugin(typeof(MakerBufferingPlugin));
             // The plug-in's helpers look up the other plug-ins once, as after BepInEx has loaded them all.
             Chainloader.LoadPlugin(typeof(KK_Plugins.MaterialEditor.MaterialEditorPlugin));
+            Chainloader.LoadPlugin(typeof(MoreAccessoriesAI.MoreAccessories));
             PlayerLoop.Step();
         }
 

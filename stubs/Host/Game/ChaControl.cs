@@ -1,6 +1,7 @@
 // Stand-in for the game's character (AIChara.ChaControl): the file, the coordinate being worn,
 // the accessory and hair components, and the change methods the plug-in calls, each changing
 // that data. Rendering is left out: the visual calls do nothing.
+using System.Runtime.CompilerServices;
 using MessagePack;
 using UnityEngine;
 
@@ -41,6 +42,9 @@ namespace AIChara
 
         public bool Reload(bool noChangeClothes = false, bool noChangeHead = false, bool noChangeHair = false, bool noChangeBody = false, bool forceChange = true)
         {
+            if (!noChangeClothes)
+                for (int i = 0; i < cmpAccessory.Length; i++)
+                    UpdateAccessoryComponent(i);
             if (!noChangeHair)
                 for (int i = 0; i < cmpHair.Length; i++)
                     ChangeHair(i, chaFile.custom.hair.parts[i].id);
@@ -78,10 +82,26 @@ namespace AIChara
         public bool ChangeAccessoryColor(int slotNo) => true;
         public bool ChangeHairTypeAccessoryColor(int slotNo) => true;
 
+        /// <summary>A slot of the coordinate being worn; the accessory-slot plug-in patches it for its own slots.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ChaFileAccessory.PartsInfo GetNowAccessory(int slotNo) => nowCoordinate.accessory.parts[slotNo];
+
+        /// <summary>Stores a slot, as worn, into the file's coordinate, as the maker does after an edit.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AssignAccessory(int slotNo)
+            => chaFile.coordinate.accessory.parts[slotNo] = MessagePackSerializer.Deserialize<ChaFileAccessory.PartsInfo>(MessagePackSerializer.Serialize(GetNowAccessory(slotNo)));
+
+        /// <summary>The component of a slot's accessory; the accessory-slot plug-in patches both for its own slots.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public CmpAccessory GetAccessoryComponent(int slotNo) => cmpAccessory[slotNo];
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetAccessoryComponent(int slotNo, CmpAccessory cmp) => cmpAccessory[slotNo] = cmp;
+
         /// <summary>Puts an accessory into a slot of the coordinate being worn.</summary>
         public void ChangeAccessory(int slotNo, int type, int id, string parentKey, bool forceChange = false)
         {
-            var parts = nowCoordinate.accessory.parts[slotNo];
+            var parts = GetNowAccessory(slotNo);
             parts.type = type;
             parts.id = id;
             parts.parentKey = parentKey ?? "";
@@ -90,21 +110,24 @@ namespace AIChara
 
         private void UpdateAccessoryComponent(int slotNo)
         {
-            var parts = nowCoordinate.accessory.parts[slotNo];
-            if (cmpAccessory[slotNo])
-                Destroy(cmpAccessory[slotNo].gameObject);
-            cmpAccessory[slotNo] = null;
-            if (parts.type == AccessoryNone)
-                return;
-            cmpAccessory[slotNo] = new GameObject("ca_slot" + slotNo.ToString("00"), transform).AddComponent<CmpAccessory>();
-            cmpAccessory[slotNo].typeHair = parts.type == AccessoryHair;
+            var parts = GetNowAccessory(slotNo);
+            var cmp = GetAccessoryComponent(slotNo);
+            if (cmp)
+                Destroy(cmp.gameObject);
+            cmp = null;
+            if (parts.type != AccessoryNone)
+            {
+                cmp = new GameObject("ca_slot" + slotNo.ToString("00"), transform).AddComponent<CmpAccessory>();
+                cmp.typeHair = parts.type == AccessoryHair;
+            }
+            SetAccessoryComponent(slotNo, cmp);
         }
 
-        public bool IsAccessory(int slotNo) => slotNo >= 0 && slotNo < cmpAccessory.Length && cmpAccessory[slotNo];
+        public bool IsAccessory(int slotNo) => slotNo >= 0 && GetAccessoryComponent(slotNo);
 
         public bool ChangeAccessoryParent(int slotNo, string parentStr)
         {
-            nowCoordinate.accessory.parts[slotNo].parentKey = parentStr;
+            GetNowAccessory(slotNo).parentKey = parentStr;
             return true;
         }
 
@@ -115,7 +138,7 @@ namespace AIChara
         /// <summary>Sets (or adds to) the axes of one correction row that the flags name: 1 x, 2 y, 4 z.</summary>
         private bool SetAccessory(int slotNo, int correctNo, int row, float value, bool add, int flags)
         {
-            var addMove = nowCoordinate.accessory.parts[slotNo].addMove;
+            var addMove = GetNowAccessory(slotNo).addMove;
             for (int axis = 0; axis < 3; axis++)
                 if ((flags & 1 << axis) != 0)
                 {

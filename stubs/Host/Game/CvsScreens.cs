@@ -147,6 +147,22 @@ namespace CharaCustom
         public void UpdateClothesList() => sscClothesType.CreateList(CreateSelectList(Categories[SNo]));
     }
 
+    /// <summary>The outfit load screen: its button loads the chosen outfit file onto the character.</summary>
+    public class CvsC_ClothesLoad : CvsBase
+    {
+        public string path;
+        public Button btnLoad;
+
+        public override void Build() => btnLoad = Button("Load", () =>
+        {
+            using (var st = System.IO.File.OpenRead(path))
+                chaCtrl.nowCoordinate.LoadFile(st, (int)Singleton<Manager.GameSystem>.Instance.language);
+            chaCtrl.Reload(false, true, true, true);
+            chaCtrl.AssignCoordinate();
+            CustomBase.Instance.updateCustomUI = true;
+        });
+    }
+
     /// <summary>The six main menus: face, body, hair, clothes, accessory, other.</summary>
     public class CvsMainMenu : MonoBehaviour
     {
@@ -160,6 +176,9 @@ namespace CharaCustom
 
     public class CvsA_Slot : CvsBase
     {
+        /// <summary>The accessory types that the type toggles choose, the first meaning none.</summary>
+        public static readonly int[] Types = { ChaControl.AccessoryNone, ChaControl.AccessoryHair, (int)ChaListDefine.CategoryNo.ao_head, (int)ChaListDefine.CategoryNo.ao_ear };
+
         public CvsMainMenu mainMenu;
         public CustomSelectScrollController sscAcs;
         public Toggle[] tglType = new Toggle[0];
@@ -169,16 +188,62 @@ namespace CharaCustom
         public Button btnDefaultColor;
         public Button[] btnGetHairColor = new Button[0];
         public Button btnDefaultParent;
+        public CustomColorSet csColor;
         public CustomColorSet csHairBaseColor, csHairTopColor, csHairUnderColor, csHairSpecular;
         public CustomSliderSet ssHairSmoothness, ssHairMetallic;
         public ToggleGroup selectMenu;
+        private int listType;
+
+        /// <summary>The slot shown, as worn.</summary>
+        private ChaFileAccessory.PartsInfo Slot => chaCtrl.GetNowAccessory(SNo);
 
         public override void Build()
         {
             sscAcs = NewAcsList(ChaControl.AccessoryNone);
-            tglNoShake = Toggle("NoShake", () => nowCoordinate.accessory.parts[SNo].noShake, v => nowCoordinate.accessory.parts[SNo].noShake = v);
-            btnDefaultColor = Button("DefaultColor", () => { });
-            btnDefaultParent = Button("DefaultParent", () => { });
+            var types = new GameObject("TypeGroup", transform).AddComponent<ToggleGroup>();
+            tglType = Types.Select(type => Toggle("Type" + type, () => Slot.type == type, on =>
+            {
+                if (!on || Slot.type == type)
+                    return;
+                chaCtrl.ChangeAccessory(SNo, type, 0, DefaultParent(type), true);
+                AssignSlot();
+                CustomBase.Instance.ChangeAcsSlotName(SNo);
+                UpdateCustomUI();
+            }, types)).ToArray();
+            tglNoShake = Toggle("NoShake", () => Slot.noShake, v => { Slot.noShake = v; AssignSlot(); });
+            csColor = ColorSet("Color", () => Slot.colorInfo[0].color, c =>
+            {
+                Slot.colorInfo[0].color = c;
+                chaCtrl.ChangeAccessoryColor(SNo);
+                AssignSlot();
+            });
+            btnDefaultColor = Button("DefaultColor", () =>
+            {
+                Slot.colorInfo = new ChaFileAccessory.PartsInfo().colorInfo;
+                chaCtrl.ChangeAccessoryColor(SNo);
+                AssignSlot();
+                UpdateCustomUI();
+            });
+            btnGetHairColor = Enumerable.Range(0, 2).Select(kind => Button("GetHairColor" + kind, () =>
+            {
+                var hairParts = hair.parts[kind];
+                var colors = Slot.colorInfo;
+                colors[0].color = hairParts.baseColor;
+                colors[1].color = hairParts.topColor;
+                colors[2].color = hairParts.underColor;
+                colors[3].color = hairParts.specular;
+                colors[0].smoothnessPower = hairParts.smoothness;
+                colors[0].metallicPower = hairParts.metallic;
+                chaCtrl.ChangeHairTypeAccessoryColor(SNo);
+                AssignSlot();
+                UpdateCustomUI();
+            })).ToArray();
+            btnDefaultParent = Button("DefaultParent", () =>
+            {
+                chaCtrl.ChangeAccessoryParent(SNo, DefaultParent(Slot.type));
+                AssignSlot();
+                UpdateCustomUI();
+            });
             var parent = new GameObject("ParentGroup", transform).AddComponent<ToggleGroup>();
             tglParent = new[] { "N_Head", "N_Hand_L" }.Select(key => Toggle("Parent " + key, () => Slot.parentKey == key, on =>
             {
@@ -204,33 +269,69 @@ namespace CharaCustom
             selectMenu.m_Toggles[0].m_IsOn = true;
         }
 
+        /// <summary>One correction: a field per axis of position, rotation and scale, with a step
+        /// down and a step up button and a reset button per axis, and a reset-all button.</summary>
         private CustomAcsCorrectSet CorrectSet(int correctNo)
         {
             var set = new GameObject("Correct" + correctNo, transform).AddComponent<CustomAcsCorrectSet>();
             set.correctNo = correctNo;
-            for (int i = 0; i < 3; i++)
-            {
-                set.inpPos[i] = new GameObject("inpPos" + i, set.transform).AddComponent<InputField>();
-                set.inpRot[i] = new GameObject("inpRot" + i, set.transform).AddComponent<InputField>();
-                set.inpScl[i] = new GameObject("inpScl" + i, set.transform).AddComponent<InputField>();
-                set.btnPosReset[i] = new GameObject("btnPosReset" + i, set.transform).AddComponent<Button>();
-                set.btnRotReset[i] = new GameObject("btnRotReset" + i, set.transform).AddComponent<Button>();
-                set.btnSclReset[i] = new GameObject("btnSclReset" + i, set.transform).AddComponent<Button>();
-            }
-            for (int i = 0; i < 6; i++)
-            {
-                set.btnPos[i] = new GameObject("btnPos" + i, set.transform).AddComponent<Button>();
-                set.btnRot[i] = new GameObject("btnRot" + i, set.transform).AddComponent<Button>();
-                set.btnScl[i] = new GameObject("btnScl" + i, set.transform).AddComponent<Button>();
-            }
+            var fields = new[] { set.inpPos, set.inpRot, set.inpScl };
+            var steps = new[] { set.btnPos, set.btnRot, set.btnScl };
+            var resets = new[] { set.btnPosReset, set.btnRotReset, set.btnSclReset };
+            for (int row = 0; row < 3; row++)
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    int r = row, a = axis;
+                    var field = fields[r][a] = new GameObject($"inp{r}{a}", set.transform).AddComponent<InputField>();
+                    field.onEndEdit.AddListener(text =>
+                    {
+                        if (float.TryParse(text, out float v))
+                            SetCorrect(set, r, a, v, false);
+                    });
+                    for (int sign = 0; sign < 2; sign++)
+                    {
+                        float step = sign == 0 ? -Step : Step;
+                        steps[r][2 * a + sign] = new GameObject($"btn{r}{a}{sign}", set.transform).AddComponent<Button>();
+                        steps[r][2 * a + sign].onClick.AddListener(() => SetCorrect(set, r, a, step, true));
+                    }
+                    resets[r][a] = new GameObject($"btnReset{r}{a}", set.transform).AddComponent<Button>();
+                    resets[r][a].onClick.AddListener(() => SetCorrect(set, r, a, r == 2 ? 1f : 0f, false));
+                }
             set.btnAllReset = new GameObject("btnAllReset", set.transform).AddComponent<Button>();
+            set.btnAllReset.onClick.AddListener(() =>
+            {
+                for (int r = 0; r < 3; r++)
+                    SetCorrect(set, r, -1, r == 2 ? 1f : 0f, false);
+            });
             return set;
         }
 
-        private int listType;
+        private const float Step = 0.1f;
 
-        /// <summary>The slot shown, as worn.</summary>
-        private ChaFileAccessory.PartsInfo Slot => nowCoordinate.accessory.parts[SNo];
+        /// <summary>Sets (or steps) one axis, or every axis for -1, of a correction row and shows it.</summary>
+        private void SetCorrect(CustomAcsCorrectSet set, int row, int axis, float value, bool add)
+        {
+            int flags = axis < 0 ? 7 : 1 << axis;
+            if (row == 0)
+                chaCtrl.SetAccessoryPos(set.slotNo, set.correctNo, value, add, flags);
+            else if (row == 1)
+                chaCtrl.SetAccessoryRot(set.slotNo, set.correctNo, value, add, flags);
+            else
+                chaCtrl.SetAccessoryScl(set.slotNo, set.correctNo, value, add, flags);
+            chaCtrl.AssignAccessory(set.slotNo);
+            ShowCorrect(set);
+        }
+
+        private void ShowCorrect(CustomAcsCorrectSet set)
+        {
+            var addMove = chaCtrl.GetNowAccessory(set.slotNo).addMove;
+            for (int a = 0; a < 3; a++)
+            {
+                set.inpPos[a].m_Text = addMove[set.correctNo, 0][a].ToString();
+                set.inpRot[a].m_Text = addMove[set.correctNo, 1][a].ToString();
+                set.inpScl[a].m_Text = addMove[set.correctNo, 2][a].ToString();
+            }
+        }
 
         private CustomColorSet HairColor(string name, int index) => ColorSet(name, () => Slot.colorInfo[index].color, c =>
         {
@@ -257,20 +358,24 @@ namespace CharaCustom
         public static string DefaultParent(int type) => type == ChaControl.AccessoryNone ? "" : type % 2 == 0 ? "N_Head" : "N_Hand_L";
 
         /// <summary>Stores the slot shown, as worn, into the file's coordinate, as the maker does after an edit.</summary>
-        public void AssignSlot()
-            => chaCtrl.chaFile.coordinate.accessory.parts[SNo] = MessagePackSerializer.Deserialize<ChaFileAccessory.PartsInfo>(MessagePackSerializer.Serialize(nowCoordinate.accessory.parts[SNo]));
+        public void AssignSlot() => chaCtrl.AssignAccessory(SNo);
 
         /// <summary>Shows the slot; a slot of another type gets a new list in place of the old one.</summary>
         public override void UpdateCustomUI()
         {
             base.UpdateCustomUI();
-            var parts = nowCoordinate.accessory.parts[SNo];
+            var parts = Slot;
             if (parts.type != listType)
             {
                 Destroy(sscAcs.gameObject);
                 sscAcs = NewAcsList(parts.type);
             }
             sscAcs.SetToggleID(parts.id);
+            foreach (var set in acCorrect)
+            {
+                set.slotNo = SNo;
+                ShowCorrect(set);
+            }
         }
 
         /// <summary>The index of the select menu's toggle that is on, or -1.</summary>
@@ -280,6 +385,8 @@ namespace CharaCustom
         public void UpdateAcsList(int ID = -1) => sscAcs.CreateList(CreateSelectList((ChaListDefine.CategoryNo)listType));
     }
 
+    /// <summary>The accessory copy screen: its copy button copies the source slot to the
+    /// destination; the correction buttons copy or mirror one correction.</summary>
     public class CvsA_Copy : CvsBase
     {
         public static CvsA_Copy Instance => Singleton<CvsA_Copy>.Instance;
@@ -292,16 +399,43 @@ namespace CharaCustom
         public override void Build()
         {
             btnCopy = Button("Copy", CopyAccessory);
-            btnCopy01 = Button("Copy01", () => { });
-            btnCopy02 = Button("Copy02", () => { });
-            btnRevLR01 = Button("RevLR01", () => { });
-            btnRevLR02 = Button("RevLR02", () => { });
-            btnRevTB01 = Button("RevTB01", () => { });
-            btnRevTB02 = Button("RevTB02", () => { });
+            btnCopy01 = Button("Copy01", () => CopyCorrect(0, 1, 1, 1, 1));
+            btnCopy02 = Button("Copy02", () => CopyCorrect(1, 1, 1, 1, 1));
+            btnRevLR01 = Button("RevLR01", () => CopyCorrect(0, -1, 1, -1, -1));
+            btnRevLR02 = Button("RevLR02", () => CopyCorrect(1, -1, 1, -1, -1));
+            btnRevTB01 = Button("RevTB01", () => CopyCorrect(0, 1, -1, -1, 1));
+            btnRevTB02 = Button("RevTB02", () => CopyCorrect(1, 1, -1, -1, 1));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void CopyAccessory() { }
+        public void CopyAccessory()
+        {
+            var src = chaCtrl.GetNowAccessory(selSrc);
+            var dst = chaCtrl.GetNowAccessory(selDst);
+            var copy = MessagePackSerializer.Deserialize<ChaFileAccessory.PartsInfo>(MessagePackSerializer.Serialize(src));
+            dst.id = copy.id;
+            dst.addMove = copy.addMove;
+            dst.colorInfo = copy.colorInfo;
+            dst.hideCategory = copy.hideCategory;
+            dst.noShake = copy.noShake;
+            chaCtrl.ChangeAccessory(selDst, copy.type, copy.id, copy.parentKey, true);
+            chaCtrl.AssignAccessory(selDst);
+            CustomBase.Instance.ChangeAcsSlotName(selDst);
+        }
+
+        /// <summary>Copies one correction of the source to the destination, the position's x and y
+        /// and the rotation's y and z scaled by the signs (-1 mirrors).</summary>
+        private void CopyCorrect(int correctNo, float posX, float posY, float rotY, float rotZ)
+        {
+            var from = chaCtrl.GetNowAccessory(selSrc).addMove;
+            var to = chaCtrl.GetNowAccessory(selDst).addMove;
+            var pos = from[correctNo, 0];
+            var rot = from[correctNo, 1];
+            to[correctNo, 0] = new Vector3(pos.x * posX, pos.y * posY, pos.z);
+            to[correctNo, 1] = new Vector3(rot.x, rot.y * rotY, rot.z * rotZ);
+            to[correctNo, 2] = from[correctNo, 2];
+            chaCtrl.AssignAccessory(selDst);
+        }
     }
 
     public class CvsO_Chara : CvsBase
@@ -393,7 +527,7 @@ namespace CharaCustom
         public override void Build()
         {
             btnFusion = Button("Fusion", Fuse);
-            btnExit = Button("Exit", () => gameObject.SetActive(false));
+            btnExit = Button("Exit", () => MakerScene.Show(this, false));
         }
 
         /// <summary>Mixes a made-up character's face into the character's.</summary>

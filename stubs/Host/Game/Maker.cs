@@ -135,7 +135,7 @@ namespace CharaCustom
                 typeof(CvsF_Eyebrow), typeof(CvsF_Eyelashes), typeof(CvsF_MakeupEyeshadow), typeof(CvsF_MakeupCheek), typeof(CvsF_MakeupLip), typeof(CvsF_MakeupPaint), typeof(CvsF_ShapeWhole));
             var body = Window(subMenu, settings, "Body", typeof(CvsB_Skin), typeof(CvsB_Sunburn), typeof(CvsB_Nip), typeof(CvsB_Underhair), typeof(CvsB_Paint), typeof(CvsB_ShapeWhole));
             var hair = Window(subMenu, settings, "Hair", Enumerable.Repeat(typeof(CvsH_Hair), 4).ToArray());
-            var clothes = Window(subMenu, settings, "Clothes", Enumerable.Repeat(typeof(CvsC_Clothes), 8).ToArray());
+            var clothes = Window(subMenu, settings, "Clothes", Enumerable.Repeat(typeof(CvsC_Clothes), 8).Append(typeof(CvsC_ClothesLoad)).ToArray());
             var accessory = Window(subMenu, settings, "Accessory", Enumerable.Repeat(typeof(CvsA_Slot), 20).Append(typeof(CvsA_Copy)).ToArray());
             var other = Window(subMenu, settings, "Other", typeof(CvsO_Chara), typeof(CvsO_Type), typeof(CvsO_Status));
 
@@ -205,7 +205,7 @@ namespace CharaCustom
         private static CvsBase Screen(GameObject win, Type type)
         {
             var cvs = (CvsBase)new GameObject(type.Name.Substring(3), win.transform).AddComponent(type);
-            cvs.gameObject.SetActive(false);
+            Show(cvs, false);
             var tabs = new GameObject("Tabs", cvs.transform).AddComponent<ToggleGroup>();
             if (type != typeof(CvsA_Slot))
                 cvs.tglTab = new[] { Toggle("Tab0", tabs.transform, _ => { }, tabs), Toggle("Tab1", tabs.transform, _ => { }, tabs) };
@@ -223,6 +223,7 @@ namespace CharaCustom
             var content = new GameObject("Category", new GameObject("Content", new GameObject("Viewport", new GameObject("Scroll View", go.transform).transform).transform).transform);
             new GameObject("CategoryTop", content.transform);
             var win = new GameObject("Win" + name, settings.transform);
+            win.SetActive(false);
             var cvsByType = screens.Distinct().ToDictionary(t => t, t => Screen(win, t));
             window.items = screens.Select((t, i) =>
             {
@@ -249,19 +250,20 @@ namespace CharaCustom
             return panel.AddComponent<T>();
         }
 
+        /// <summary>A main menu turned on shows its window, its panel and its last screen.</summary>
         private static void ShowMenu(CvsSelectWindow window, bool on)
         {
             window.transform.Find("SubmenuEx")?.gameObject.SetActive(on);
+            GameObject.Find("CharaCustom/CustomControl/CanvasSub/SettingWindow").transform.Find("Win" + window.name.Substring("SubMenu".Length)).gameObject.SetActive(on);
             if (on && window.backSelect >= 0 && window.backSelect < window.items.Length)
                 OpenScreen(window.items[window.backSelect].cvsBase);
         }
 
         /// <summary>Shows one screen of the settings window and hides the others.</summary>
-        private static void OpenScreen(CvsBase cvs)
+        public static void OpenScreen(CvsBase cvs)
         {
-            foreach (Transform win in cvs.transform.parent.parent)
-                foreach (Transform screen in win)
-                    screen.gameObject.SetActive(screen == cvs.transform);
+            foreach (Transform screen in cvs.transform.parent)
+                Show(screen.GetComponent<CvsBase>(), screen == cvs.transform);
             cvs.UpdateCustomUI();
             if (cvs is CvsH_Hair hair)
             {
@@ -272,6 +274,14 @@ namespace CharaCustom
                 clothes.UpdateClothesList();
             else if (cvs is CvsA_Slot slot)
                 slot.UpdateAcsList(-1);
+        }
+
+        /// <summary>Shows or hides a screen of its window; hidden, it takes no clicks.</summary>
+        public static void Show(CvsBase cvs, bool shown)
+        {
+            var group = cvs.GetComponent<CanvasGroup>() ?? cvs.gameObject.AddComponent<CanvasGroup>();
+            group.alpha = shown ? 1f : 0f;
+            group.interactable = group.blocksRaycasts = shown;
         }
 
         private static CustomColorCtrl BuildColorWindow(Transform parent)

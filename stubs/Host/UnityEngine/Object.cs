@@ -146,9 +146,7 @@ namespace UnityEngine
             var parts = name.Split('/');
             foreach (var root in live.OfType<GameObject>().Where(x => !x.destroyed && x.transform.parent is null && x.name == parts[0]))
             {
-                var t = root.transform;
-                for (int i = 1; i < parts.Length && t != null; i++)
-                    t = t.Find(parts[i]);
+                var t = parts.Length > 1 ? root.transform.Find(string.Join("/", parts.Skip(1))) : root.transform;
                 if (t != null && t.gameObject.activeInHierarchy)
                     return t.gameObject;
             }
@@ -178,6 +176,15 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
+
+        /// <summary>This object's components of the type, then its parents', up to the root.</summary>
+        public T[] GetComponentsInParent<T>()
+        {
+            var found = new List<T>();
+            for (var t = transform; t != null; t = t.parent)
+                found.AddRange(t.gameObject.GetComponents<T>());
+            return found.ToArray();
+        }
 
         internal virtual void DestroyComponent()
         {
@@ -224,9 +231,19 @@ namespace UnityEngine
             parent.children.Add(this);
         }
 
-        public Transform Find(string name) => children.FirstOrDefault(x => x.gameObject.name == name);
+        /// <summary>A child by name, or a descendant by a path of names.</summary>
+        public Transform Find(string name)
+            => name.Split('/').Aggregate(this, (t, part) => t?.children.FirstOrDefault(x => x.gameObject.name == part));
 
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
+    }
+
+    /// <summary>Shows or hides a part of the UI without deactivating it.</summary>
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Behaviour : Component

@@ -29,7 +29,8 @@ namespace UnityEngine.UI
     {
         public bool interactable { get; set; } = true;
 
-        public virtual bool IsInteractable() => interactable;
+        /// <summary>Interactable unless a CanvasGroup above it says otherwise.</summary>
+        public virtual bool IsInteractable() => interactable && GetComponentsInParent<CanvasGroup>().All(x => x.interactable);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void OnPointerDown(PointerEventData eventData) { }
