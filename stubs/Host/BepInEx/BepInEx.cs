@@ -104,7 +104,7 @@ namespace BepInEx.Configuration
         {
             string id = section + "." + key;
             if (!entries.TryGetValue(id, out var entry))
-                entries[id] = entry = new ConfigEntry<T>(section, key, defaultValue);
+                entries[id] = entry = new ConfigEntry<T>(defaultValue);
             return (ConfigEntry<T>)entry;
         }
     }
@@ -113,15 +113,8 @@ namespace BepInEx.Configuration
     {
         private T value;
 
-        internal ConfigEntry(string section, string key, T defaultValue)
-        {
-            Section = section;
-            Key = key;
-            DefaultValue = value = defaultValue;
-        }
+        internal ConfigEntry(T defaultValue) => DefaultValue = value = defaultValue;
 
-        public string Section { get; }
-        public string Key { get; }
         public T DefaultValue { get; }
 
         public event EventHandler SettingChanged;
@@ -185,9 +178,5 @@ namespace BepInEx.Logging
 
         public void Log(LogLevel level, object data) => LogEvent?.Invoke($"[{level,-7}:{SourceName,10}] {data}");
         public void LogInfo(object data) => Log(LogLevel.Info, data);
-        public void LogMessage(object data) => Log(LogLevel.Message, data);
-        public void LogWarning(object data) => Log(LogLevel.Warning, data);
-        public void LogError(object data) => Log(LogLevel.Error, data);
-        public void LogDebug(object data) => Log(LogLevel.Debug, data);
     }
 }

@@ -23,10 +23,7 @@ namespace AIChara
             set => chaFile.parameter.sex = value;
         }
 
-        public ChaFileFace fileFace => chaFile.custom.face;
         public ChaFileBody fileBody => chaFile.custom.body;
-        public ChaFileHair fileHair => chaFile.custom.hair;
-        public ChaFileParameter fileParam => chaFile.parameter;
 
         /// <summary>Wears a copy of the file's coordinate.</summary>
         public bool ChangeNowCoordinate(bool reload = false, bool forceChange = true)

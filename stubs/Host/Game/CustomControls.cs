@@ -20,7 +20,6 @@ namespace CharaCustom
         public Slider slider;
         public InputField input;
         public Button button;
-        public Text title;
         public Action<float> onChange;
         public Func<float> onSetDefaultValue;
 
@@ -193,7 +192,6 @@ namespace CharaCustom
 
     public class CustomPushInfo
     {
-        public int category;
         public int id;
         public string name;
         public float[] values = new float[0];

@@ -281,7 +281,7 @@ namespace CharaCustom
         {
             var group = cvs.GetComponent<CanvasGroup>() ?? cvs.gameObject.AddComponent<CanvasGroup>();
             group.alpha = shown ? 1f : 0f;
-            group.interactable = group.blocksRaycasts = shown;
+            group.interactable = shown;
         }
 
         private static CustomColorCtrl BuildColorWindow(Transform parent)

@@ -13,8 +13,6 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 
     /// <summary>The live object of the type, found again once the one held is destroyed.</summary>
     public static T Instance => instance ? instance : instance = Resources.FindObjectsOfTypeAll<T>().FirstOrDefault();
-
-    public static bool IsInstance() => Instance;
 }
 
 public class UI_ButtonEx : Button { }
@@ -49,21 +47,11 @@ namespace Illusion.Component.UI
     {
         public bool isOnPointerDown = true;
         public bool isOnPointerUp = true;
-        public System.Action<PointerEventData> onPointerDown;
-        public System.Action<PointerEventData> onPointerUp;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void OnPointerDown(PointerEventData eventData)
-        {
-            if (isOnPointerDown)
-                onPointerDown?.Invoke(eventData);
-        }
+        public void OnPointerDown(PointerEventData eventData) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void OnPointerUp(PointerEventData eventData)
-        {
-            if (isOnPointerUp)
-                onPointerUp?.Invoke(eventData);
-        }
+        public void OnPointerUp(PointerEventData eventData) { }
     }
 }

@@ -48,12 +48,6 @@ namespace UnityEngine
                 c.DestroyComponent();
         }
 
-        public static void DestroyImmediate(Object o) => Destroy(o);
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-            => live.OfType<T>().Where(x => !(x is Component c) || c.gameObject.activeInHierarchy).ToArray();
-
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
     }
 
     public static class Resources
@@ -204,8 +198,6 @@ namespace UnityEngine
 
         public Transform parent { get; private set; }
 
-        public int childCount => children.Count;
-
         public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform value)
@@ -243,7 +235,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class Behaviour : Component
@@ -290,8 +281,6 @@ namespace UnityEngine
         }
 
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
-
-        public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this);
     }
 
     public sealed class Coroutine
