@@ -195,6 +195,16 @@ namespace MakerBuffering.Tests
             Assert.Equal(2, slot.SNo);
             Assert.True(selectMenu.GetChild(1).GetComponent<UnityEngine.UI.Toggle>().isOn);
             Assert.False(maker.chaCtrl.nowCoordinate.accessory.parts[2].noShake);
+
+            // A slot that the accessory-slot plug-in added: its button sits under CategoryTop.
+            var categoryTop = GameObject.Find("CharaCustom/CustomControl/CanvasMain/SubMenu/SubMenuAccessory/Scroll View/Viewport/Content/Category/CategoryTop").transform;
+            Click(categoryTop.Find("AddButtons/AddOne").GetComponent<UI_ButtonEx>());
+            Click(categoryTop.Find("AddSlot20").GetComponent<UI_ButtonEx>());
+            Click(slot.tglNoShake);
+            Open(4, 3);
+            Undo();
+            Assert.Equal(20, slot.SNo);
+            Assert.False(maker.chaCtrl.GetNowAccessory(20).noShake);
         }
     }
 }
