@@ -24,11 +24,8 @@ namespace MakerBuffering.Buffer.Info
 
         public bool Equals(AcsTypeInfo other)
         {
-            // Because bytes == other.bytes is also required, two separate snapshots count as equal
-            // only when they share one array, so distinct captures are never equal.
             return this == other
                 || (other != null
-                && this.bytes == other.bytes
                 && this.bytes.SequenceEqual(other.bytes));
         }
     }
