@@ -53,27 +53,3 @@ namespace BepInEx.Configuration
 || !Input.GetKey(c));
     }
 }
-namespace Microsoft.CodeAnalysis
-{
-    [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1018:MarkAttributesWithAttributeUsage")]
-    internal sealed class EmbeddedAttribute : Attribute
-    {
-    }
-}
-namespace System.Runtime.CompilerServices
-{
-#pragma warning disable IDE1006 // Naming Styles
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.GenericParameter, AllowMultiple = false, Inherited = false)]
-    internal sealed partial class NativeIntegerAttribute : Attribute
-    {
-        public readonly bool[] TransformFlags;
-        public NativeIntegerAttribute() => this.TransformFlags = new bool[] { true };
-        public NativeIntegerAttribute(bool[] transformFlags) => this.TransformFlags = transformFlags;
-    }
-
-    internal sealed class IsUnmanagedAttribute : Attribute
-    {
-        public IsUnmanagedAttribute() { }
-    }
-#pragma warning restore IDE1006 // Naming Styles
-}
