@@ -45,7 +45,7 @@ namespace MakerBuffering.Tests
         public void J11_Picking_the_same_item_records_nothing_and_a_cleared_list_records_from_the_kept_one()
         {
             OpenMaker();
-            const int mole = (int)SSC.Face_Mole_Type;
+            const int mole = (int)SSC.F_Mole;
             var ssc = SscInfo.ssc[mole];
             Pick(ssc, 1);
             Pick(ssc, 1);

@@ -18,12 +18,12 @@ namespace MakerBuffering
     /// </summary>
     public enum SSC
     {
-        Face_Type = 0, Face_Skin_Type = 1, Face_Detail_Type = 2, Face_Mole_Type = 3, Face_Beard_Type = 4,
-        Eyes_Pupil_Type = 5, Eyes_Black_Type = 6, Eyes_HL_Type = 7, Face_Eye_Type = 8, Face_Eye_Lash_Type = 9, Face_Eye_Shadow_Type = 10,
-        Face_Cheek_Shadow_Type = 11, Face_Lip_Color_Type = 12, Face_Type_Paint_Type = 13,
-        Body_Skin_Type = 14, Body_Detail_Type = 15, Body_Sunburn_Type = 16, Body_Nip_Type = 17, Body_Underhair_Type = 18, Body_Paint_Type = 19, Body_Paint_Layout_Type = 20,
-        Hair_Type = 21,
-        Clothes_Type = 22,
-        Accessories_1_Accessories_Type = 23
+        F_Face = 0, F_Skin = 1, F_Detail = 2, F_Mole = 3, F_Beard = 4,
+        F_Pupil = 5, F_Black = 6, F_EyeHL = 7, F_Eyebrow = 8, F_Eyelashes = 9, F_Eyeshadow = 10,
+        F_Cheek = 11, F_Lip = 12, F_Paint = 13,
+        B_Skin = 14, B_Detail = 15, B_Sunburn = 16, B_Nip = 17, B_Underhair = 18, B_Paint = 19, B_PaintLayout = 20,
+        H_Hair = 21,
+        C_Clothes = 22,
+        A_Slot = 23
     }
 }
