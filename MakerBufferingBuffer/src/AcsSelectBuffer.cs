@@ -68,7 +68,7 @@ namespace MakerBuffering.Buffer
 
                     customBase.updateCvsAccessory = true;
 
-                    MaterialEditorHelper.OnReload(chaControl, 1, false);
+                    MaterialEditorHelper.OnReload(chaControl, MaterialEditorHelper.GameModeMaker, false);
                 }
                 finally
                 {

@@ -57,7 +57,7 @@ namespace MakerBuffering.Buffer
                 chaCtrl.Reload(true, false, true, true, true);
                 var edit = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
                 ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditorHelper.GUID, edit);
-                MaterialEditorHelper.OnReload(chaCtrl, 1, false);
+                MaterialEditorHelper.OnReload(chaCtrl, MaterialEditorHelper.GameModeMaker, false);
                 character.customLoadGCClear = true;
 
                 // Every face and makeup panel is flagged, since a preset can change any of them

@@ -64,7 +64,7 @@ namespace MakerBuffering.Buffer
 
                     var edit = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
                     ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditorHelper.GUID, edit);
-                    MaterialEditorHelper.OnReload(chaCtrl, 1, false);
+                    MaterialEditorHelper.OnReload(chaCtrl, MaterialEditorHelper.GameModeMaker, false);
                 }
                 finally
                 {

@@ -26,7 +26,7 @@ namespace MakerBuffering.Buffer.Info
             this.bytes = MessagePackSerializer.Serialize(face);
             // Lets the Material Editor write its current state into the extended data before it is
             // read on the next line.
-            MaterialEditorHelper.OnCardBeingSaved(chaControl, 1);
+            MaterialEditorHelper.OnCardBeingSaved(chaControl, MaterialEditorHelper.GameModeMaker);
             this.extendedData = MessagePackSerializer.Serialize(ExtendedSave.GetExtendedDataById(chaFile, MaterialEditorHelper.GUID));
         }
 

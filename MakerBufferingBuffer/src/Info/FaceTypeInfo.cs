@@ -28,7 +28,7 @@ namespace MakerBuffering.Buffer.Info
             this.skinId = face.skinId;
 
             // Has the Material Editor write its current state before the extended data is read.
-            MaterialEditorHelper.OnCardBeingSaved(chaControl, 1);
+            MaterialEditorHelper.OnCardBeingSaved(chaControl, MaterialEditorHelper.GameModeMaker);
             this.extendedData = MessagePackSerializer.Serialize(ExtendedSave.GetExtendedDataById(chaFile, MaterialEditorHelper.GUID));
             
         }

@@ -140,7 +140,7 @@ namespace MakerBuffering.Buffers
                         Singleton<CharaCustom.CustomBase>.Instance.updateCvsAccessory = true;
 
                         //MaterialEditorプラグインを使用している場合は、マテリアルエディター更新
-                        KK_Plugins.MaterialEditor.MaterialEditorHelper.OnReload(chaCtrl, 1, false);
+                        KK_Plugins.MaterialEditor.MaterialEditorHelper.OnReload(chaCtrl, KK_Plugins.MaterialEditor.MaterialEditorHelper.GameModeMaker, false);
                     }
                 }
                 finally

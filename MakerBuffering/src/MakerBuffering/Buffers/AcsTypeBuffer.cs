@@ -117,7 +117,7 @@ namespace MakerBuffering.Buffers
                 customBase.showAcsControllerAll = chaCtrl.IsAccessory(slotNo);
 
                 //MaterialEditorプラグインを使用している場合は、マテリアルエディター更新
-                KK_Plugins.MaterialEditor.MaterialEditorHelper.OnReload(chaCtrl, 1, false);
+                KK_Plugins.MaterialEditor.MaterialEditorHelper.OnReload(chaCtrl, KK_Plugins.MaterialEditor.MaterialEditorHelper.GameModeMaker, false);
             }
             finally
             {

@@ -57,7 +57,7 @@ namespace MakerBuffering.Buffers
                 // reapplies it, so textures and materials follow the restored face.
                 var pluginData = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
                 ExtendedSave.SetExtendedDataById(chaControl.chaFile, "com.deathweasel.bepinex.materialeditor", pluginData);
-                MaterialEditorHelper.OnReload(chaControl, 1, false);
+                MaterialEditorHelper.OnReload(chaControl, MaterialEditorHelper.GameModeMaker, false);
                 customCharaLoading.customLoadGCClear = true;
 
                 // Every face and makeup panel is flagged, since a preset can change any of them.

@@ -79,7 +79,7 @@ namespace MakerBuffering.Buffers
                         faceType.sscSkinType.SetToggleID(info.skinId);
                         var pluginData = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
                         ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, "com.deathweasel.bepinex.materialeditor", pluginData);
-                        MaterialEditorHelper.OnReload(chaCtrl, 1, false);
+                        MaterialEditorHelper.OnReload(chaCtrl, MaterialEditorHelper.GameModeMaker, false);
                     }
                 }
                 finally
