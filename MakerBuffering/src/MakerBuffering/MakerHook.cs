@@ -112,8 +112,8 @@ namespace MakerBuffering
 								  .OrderBy(pair => pair.idx).Select(pair => pair.btn))
 					   select e).ToArray();
 
-			var customCtrl = CustomBase.Instance;
-			var colorCtrl = customCtrl.customColorCtrl;
+			var customBase = CustomBase.Instance;
+			var colorCtrl = customBase.customColorCtrl;
 			var pickerRect = colorCtrl.cmpPickerRect;
 			var pickerSlider = colorCtrl.cmpPickerSliderI;
 			sliders = new Slider[] {
@@ -148,11 +148,11 @@ namespace MakerBuffering
 			};
 
 			togglesBase = new Toggle[] {
-				customCtrl.tglEyesSameSetting,
+				customBase.tglEyesSameSetting,
 				cvsB_SubmenuEx.tglFutanari,
-				customCtrl.tglHairSameSetting,
-				customCtrl.tglHairAutoSetting,
-				customCtrl.tglHairControlTogether,
+				customBase.tglHairSameSetting,
+				customBase.tglHairAutoSetting,
+				customBase.tglHairControlTogether,
 				SscInfo.cvsA_Slot.tglNoShake,
 			}.Concat(from x in Resources.FindObjectsOfTypeAll<Toggle>()
 					 where x.gameObject.scene.isLoaded && x.name.EndsWith("(MakerAPI)")
@@ -1028,7 +1028,7 @@ namespace MakerBuffering
 		[HarmonyPatch(typeof(CustomPushScrollController), "OnClick", new Type[] {
 			typeof(CustomPushScrollController.ScrollData)
 		})]
-		private static void CustomPushScrollController_OnValueChange_Prefix(CustomPushScrollController __instance, ref object __state)
+		private static void CustomPushScrollController_OnClick_Prefix(CustomPushScrollController __instance, ref object __state)
 		{
 			if (MakerBufferingPlugin.CanBuffering)
 			{
@@ -1059,7 +1059,7 @@ namespace MakerBuffering
 		[HarmonyPatch(typeof(CustomPushScrollController), "OnClick", new Type[] {
 			typeof(CustomPushScrollController.ScrollData)
 		})]
-		private static void CustomPushScrollController_OnValueChange_Postfix(CustomPushScrollController __instance, object __state)
+		private static void CustomPushScrollController_OnClick_Postfix(CustomPushScrollController __instance, object __state)
 		{
 			switch (__state)
 			{
