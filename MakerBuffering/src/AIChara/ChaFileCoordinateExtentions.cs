@@ -49,13 +49,13 @@ namespace AIChara
                 return null;
             // Keys with null data are collected first and removed afterwards, because a Dictionary
             // cannot change during foreach.
-            List<string> stringList = new List<string>();
+            List<string> nullKeys = new List<string>();
             foreach (KeyValuePair<string, PluginData> keyValuePair in allExtendedData)
             {
                 if (keyValuePair.Value == null)
-                    stringList.Add(keyValuePair.Key);
+                    nullKeys.Add(keyValuePair.Key);
             }
-            foreach (string key in stringList)
+            foreach (string key in nullKeys)
                 allExtendedData.Remove(key);
             return MessagePackSerializer.Serialize(allExtendedData);
         }

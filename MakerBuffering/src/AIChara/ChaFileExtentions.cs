@@ -80,13 +80,13 @@ namespace AIChara
                 return null;
             // Null-valued keys are gathered first because removing from a Dictionary while
             // enumerating it throws.
-            List<string> stringList = new List<string>();
+            List<string> nullKeys = new List<string>();
             foreach (KeyValuePair<string, PluginData> keyValuePair in allExtendedData)
             {
                 if (keyValuePair.Value == null)
-                    stringList.Add(keyValuePair.Key);
+                    nullKeys.Add(keyValuePair.Key);
             }
-            foreach (string key in stringList)
+            foreach (string key in nullKeys)
                 allExtendedData.Remove(key);
 
             return MessagePackSerializer.Serialize(allExtendedData);

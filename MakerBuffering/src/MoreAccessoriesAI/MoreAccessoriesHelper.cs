@@ -225,7 +225,7 @@ namespace MoreAccessoriesAI
 				for (var i = index + count - 1; i >= index; --i)
 				{
 					var obj = objects_Indexer.GetValue(objects, new object[] { i });
-					if (AccessoryObject_obj.GetValue(obj) is GameObject obj1) UnityEngine.Object.Destroy(obj1);
+					if (AccessoryObject_obj.GetValue(obj) is GameObject gameObject) UnityEngine.Object.Destroy(gameObject);
 				}
 				objects_RemoveRange.Invoke(objects, new object[] { index, count });
 

@@ -88,8 +88,8 @@ namespace MakerBuffering.Buffers
                     // 操作画面の位置の情報を変更前の状態に戻す
                     acCorrect.inpPos[i].text = info.addMove[0][i].ToString();
                     // キャラクターの位置情報を変更前の状態に更新
-                    int flags1 = 1 << i;
-                    chaCtrl.SetAccessoryPos(acCorrect.slotNo, acCorrect.correctNo, info.addMove[0][i], false, flags1);
+                    int axis = 1 << i;
+                    chaCtrl.SetAccessoryPos(acCorrect.slotNo, acCorrect.correctNo, info.addMove[0][i], false, axis);
 
                     // 操作画面のオブジェクトの反映
                     acCorrect.SetControllerTransform();
@@ -97,7 +97,7 @@ namespace MakerBuffering.Buffers
                     // 操作画面の回転の情報を変更前の状態に戻す
                     acCorrect.inpRot[i].text = info.addMove[1][i].ToString();
                     // キャラクターの回転情報を変更前の状態に更新
-                    chaCtrl.SetAccessoryRot(acCorrect.slotNo, acCorrect.correctNo, info.addMove[1][i], false, flags1);
+                    chaCtrl.SetAccessoryRot(acCorrect.slotNo, acCorrect.correctNo, info.addMove[1][i], false, axis);
 
                     // 操作画面のオブジェクトの反映
                     acCorrect.SetControllerTransform();
@@ -105,7 +105,7 @@ namespace MakerBuffering.Buffers
                     // 操作画面の拡大率の情報を変更前の状態に戻す
                     acCorrect.inpScl[i].text = info.addMove[2][i].ToString();
                     // キャラクターの拡大率情報を変更前の状態に更新
-                    chaCtrl.SetAccessoryScl(acCorrect.slotNo, acCorrect.correctNo, info.addMove[2][i], false, flags1);
+                    chaCtrl.SetAccessoryScl(acCorrect.slotNo, acCorrect.correctNo, info.addMove[2][i], false, axis);
                 }
             }
             finally

@@ -61,8 +61,8 @@ namespace MakerBuffering.Buffers
 
         public static void LoadBytes(byte[] bytes)
         {
-            var ci = CustomBase.Instance;
-            var chaCtrl = ci.chaCtrl;
+            var customBase = CustomBase.Instance;
+            var chaCtrl = customBase.chaCtrl;
             using (var stream = new MemoryStream(bytes))
             {
                 chaCtrl.nowCoordinate.LoadFile(stream, (int)Singleton<GameSystem>.Instance.language);
@@ -77,9 +77,9 @@ namespace MakerBuffering.Buffers
 
             // After a reload the editor UI, accessory slot names and accessory list are flagged
             // for refresh, then the loaded outfit is assigned back to the character.
-            ci.updateCustomUI = true;
-            ci.ChangeAcsSlotName(-1);
-            ci.forceUpdateAcsList = true;
+            customBase.updateCustomUI = true;
+            customBase.ChangeAcsSlotName(-1);
+            customBase.forceUpdateAcsList = true;
             chaCtrl.AssignCoordinate();
         }
     }

@@ -192,12 +192,12 @@ namespace MakerBuffering.Buffers
                     cvsB_Skin1.UpdateCustomUI();
                     break;
                 case (int)SSC.B_Sunburn:
-                    var cvsB_Skin2 = SscInfo.cvsB_Sunburn;
-                    cvsB_Skin2.sscSunburnType.CreateList(CvsBase.CreateSelectList(
+                    var cvsB_Sunburn = SscInfo.cvsB_Sunburn;
+                    cvsB_Sunburn.sscSunburnType.CreateList(CvsBase.CreateSelectList(
                         MakerBufferingPlugin.Sex == 0
                             ? ChaListDefine.CategoryNo.mo_sunburn
                             : ChaListDefine.CategoryNo.fo_sunburn));
-                    cvsB_Skin2.UpdateCustomUI();
+                    cvsB_Sunburn.UpdateCustomUI();
                     break;
                 case (int)SSC.B_Nip:
                     var cvsB_Nip = SscInfo.cvsB_Nip;

@@ -198,19 +198,19 @@ namespace MakerBuffering.Buffers.Info
 
                 for (int i = 0; i < 3; i++)
                 {
-                    // j selects one axis as a bit flag: i = 0, 1, 2 gives j = 1, 2, 4. Each axis
-                    // of position, rotation and scale is applied on its own.
-                    int j = 1 << i;
+                    // axis is the bit flag of one axis: i = 0, 1, 2 gives 1, 2, 4. Each axis of
+                    // position, rotation and scale is applied on its own.
+                    int axis = 1 << i;
                     acCorrect.inpPos[i].text = info.addMove[0][i].ToString();
-                    chaControl.SetAccessoryPos(acCorrect.slotNo, acCorrect.correctNo, info.addMove[0][i], false, j);
+                    chaControl.SetAccessoryPos(acCorrect.slotNo, acCorrect.correctNo, info.addMove[0][i], false, axis);
                     // The controller transform is resynced after the position and after the
                     // rotation of each axis. No resync follows the scale step.
                     acCorrect.SetControllerTransform();
                     acCorrect.inpRot[i].text = info.addMove[1][i].ToString();
-                    chaControl.SetAccessoryRot(acCorrect.slotNo, acCorrect.correctNo, info.addMove[1][i], false, j);
+                    chaControl.SetAccessoryRot(acCorrect.slotNo, acCorrect.correctNo, info.addMove[1][i], false, axis);
                     acCorrect.SetControllerTransform();
                     acCorrect.inpScl[i].text = info.addMove[2][i].ToString();
-                    chaControl.SetAccessoryScl(acCorrect.slotNo, acCorrect.correctNo, info.addMove[2][i], false, j);
+                    chaControl.SetAccessoryScl(acCorrect.slotNo, acCorrect.correctNo, info.addMove[2][i], false, axis);
                 }
             }
             finally
