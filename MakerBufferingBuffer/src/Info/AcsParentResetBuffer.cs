@@ -21,7 +21,7 @@ namespace MakerBuffering.Buffer.Info
 
         public AcsParentResetBuffer(AcsParentResetInfo prev, AcsParentResetInfo next)
         {
-            this.slotNo = ((CvsBase)Singleton<CustomBase>.Instance.customCtrl.cvsA_Slot).SNo;
+            this.slotNo = Singleton<CustomBase>.Instance.customCtrl.cvsA_Slot.SNo;
             this.prev = prev;
             this.next = next;
         }
