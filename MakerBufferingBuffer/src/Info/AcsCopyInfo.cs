@@ -22,9 +22,6 @@ namespace MakerBuffering.Buffer.Info
             var chaControl = Singleton<CharaCustom.CustomBase>.Instance.chaCtrl;
             this.bytes = chaControl.chaFile.SaveBytes(false, false, true, false, false, false, false, false, true);
         }
-        /// <summary>
-        /// Throws if other.bytes is null.
-        /// </summary>
         public bool Equals(AcsCopyInfo other)
         {
             return this == other

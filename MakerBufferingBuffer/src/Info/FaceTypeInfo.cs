@@ -33,9 +33,6 @@ namespace MakerBuffering.Buffer.Info
             
         }
 
-        /// <summary>
-        /// A null extendedData on either side would throw in SequenceEqual.
-        /// </summary>
         public bool Equals(FaceTypeInfo other)
         {
             return this == other
