@@ -136,11 +136,10 @@ namespace MakerBuffering.Buffers.Info
 
                     ChangeMenu();
 
-                    byte[] bytes = info.bytes;
                     // The saved bytes are deserialized into a fresh array, so the stored snapshot
                     // is never shared with the live parts and can be loaded again on each undo or
                     // redo.
-                    MoreAccessoriesHelper.GetNowAcsParts(chaControl, slotNo).colorInfo = MessagePackSerializer.Deserialize<ChaFileAccessory.PartsInfo.ColorInfo[]>(bytes);
+                    MoreAccessoriesHelper.GetNowAcsParts(chaControl, slotNo).colorInfo = MessagePackSerializer.Deserialize<ChaFileAccessory.PartsInfo.ColorInfo[]>(info.bytes);
 
                     chaControl.ChangeAccessoryColor(slotNo);
                     customBase.customCtrl.cvsA_Slot.UpdateCustomUI();
@@ -387,8 +386,7 @@ namespace MakerBuffering.Buffers.Info
 
                 ChaControl chaControl = CustomBase.Instance.chaCtrl;
 
-                byte[] bytes = info.bytes;
-                ChaFileClothes.PartsInfo.ColorInfo[] partInfo = MessagePackSerializer.Deserialize<ChaFileClothes.PartsInfo.ColorInfo[]>(bytes);
+                ChaFileClothes.PartsInfo.ColorInfo[] partInfo = MessagePackSerializer.Deserialize<ChaFileClothes.PartsInfo.ColorInfo[]>(info.bytes);
                 // info.kind indexes the clothing part in the current coordinate. The whole color
                 // array of that part is replaced by the deserialized snapshot.
                 CustomBase.Instance.chaCtrl.nowCoordinate.clothes.parts[info.kind].colorInfo = partInfo;
