@@ -55,8 +55,8 @@ namespace MakerBuffering.Buffer
                 character.customLoadGCClear = false;
                 // Material Editor data is set after this reload and applied by OnReload.
                 chaCtrl.Reload(true, false, true, true, true);
-                var edit = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
-                ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditorHelper.GUID, edit);
+                var pluginData = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
+                ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditorHelper.GUID, pluginData);
                 MaterialEditorHelper.OnReload(chaCtrl, MaterialEditorHelper.GameModeMaker, false);
                 character.customLoadGCClear = true;
 

@@ -62,8 +62,8 @@ namespace MakerBuffering.Buffer
                     faceType.sscFaceType.SetToggleID(info.headId);
                     faceType.sscSkinType.SetToggleID(info.skinId);
 
-                    var edit = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
-                    ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditorHelper.GUID, edit);
+                    var pluginData = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
+                    ExtendedSave.SetExtendedDataById(chaCtrl.chaFile, MaterialEditorHelper.GUID, pluginData);
                     MaterialEditorHelper.OnReload(chaCtrl, MaterialEditorHelper.GameModeMaker, false);
                 }
                 finally

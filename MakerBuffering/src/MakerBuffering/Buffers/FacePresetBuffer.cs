@@ -48,17 +48,17 @@ namespace MakerBuffering.Buffers
                 // the character's face.
                 data.ComplementWithVersion();
                 chaControl.chaFile.custom.face = data;
-                var customCharaLoading = Character.Instance;
+                var character = Character.Instance;
                 // GC clear on load is off from the reload through the MaterialEditor refresh and
                 // restored afterwards.
-                customCharaLoading.customLoadGCClear = false;
+                character.customLoadGCClear = false;
                 chaControl.Reload(true, false, true, true, true);
                 // MaterialEditor data is replaced after the face reload, then MaterialEditor
                 // reapplies it, so textures and materials follow the restored face.
                 var pluginData = MessagePackSerializer.Deserialize<PluginData>(info.extendedData);
                 ExtendedSave.SetExtendedDataById(chaControl.chaFile, "com.deathweasel.bepinex.materialeditor", pluginData);
                 MaterialEditorHelper.OnReload(chaControl, MaterialEditorHelper.GameModeMaker, false);
-                customCharaLoading.customLoadGCClear = true;
+                character.customLoadGCClear = true;
 
                 // Every face and makeup panel is flagged, since a preset can change any of them.
                 customBase.updateCvsFaceType = true;
